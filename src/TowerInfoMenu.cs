@@ -160,7 +160,7 @@ public class TowerInfoMenu : MonoBehaviour
             // Six values, one per line, must stay in this order to match the labels beside
             // statsText: damage, DPS, crit %, attack speed, range, kills.
             statsText.text = UIManager.Instance.convertNumberFormat(thisTower.getDmg(true).ToString("0")) + "\n" +
-                                UIManager.Instance.convertNumberFormat(thisTower.getDps(true).ToString("0")) + "\n" +
+                                UIManager.Instance.convertNumberFormat(thisTower.getDps(true, false, false).ToString("0")) + "\n" +
                                 thisTower.getCritChance(true).ToString("n0") + "%\n" +
                                 thisTower.getAttSpeed(true).ToString("f2") + "\n" +
                                 thisTower.getRange(true).ToString("f2") + "\n" +

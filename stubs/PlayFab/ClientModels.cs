@@ -1,0 +1,144 @@
+// Stand-in for the PlayFab client SDK: the request and result classes the game uses.
+using System;
+using System.Collections.Generic;
+
+namespace PlayFab.ClientModels
+{
+    public enum UserDataPermission
+    {
+        Private,
+        Public
+    }
+
+    public class LoginResult
+    {
+        public string PlayFabId;
+        public bool NewlyCreated;
+    }
+
+    public class LoginWithKongregateRequest
+    {
+        public string TitleId;
+        public string KongregateId;
+        public string AuthTicket;
+        public bool? CreateAccount;
+    }
+
+    public class LoginWithAndroidDeviceIDRequest
+    {
+        public string TitleId;
+        public string AndroidDeviceId;
+        public bool? CreateAccount;
+    }
+
+    public class LoginWithEmailAddressRequest
+    {
+        public string TitleId;
+        public string Email;
+        public string Password;
+    }
+
+    public class UserDataRecord
+    {
+        public string Value;
+        public DateTime LastUpdated;
+    }
+
+    public class GetUserDataRequest
+    {
+        public string PlayFabId;
+        public List<string> Keys;
+    }
+
+    public class GetUserDataResult
+    {
+        public Dictionary<string, UserDataRecord> Data;
+    }
+
+    public class UpdateUserDataRequest
+    {
+        public Dictionary<string, string> Data;
+        public UserDataPermission? Permission;
+    }
+
+    public class UpdateUserDataResult
+    {
+    }
+
+    public class UpdateUserTitleDisplayNameRequest
+    {
+        public string DisplayName;
+    }
+
+    public class UpdateUserTitleDisplayNameResult
+    {
+        public string DisplayName;
+    }
+
+    public class StatisticUpdate
+    {
+        public string StatisticName;
+        public int Value;
+    }
+
+    public class UpdatePlayerStatisticsRequest
+    {
+        public List<StatisticUpdate> Statistics;
+    }
+
+    public class UpdatePlayerStatisticsResult
+    {
+    }
+
+    public class PlayerLeaderboardEntry
+    {
+        public int Position;
+        public string PlayFabId;
+        public string DisplayName;
+        public int StatValue;
+    }
+
+    public class GetLeaderboardRequest
+    {
+        public string StatisticName;
+        public int StartPosition;
+        public int? MaxResultsCount;
+    }
+
+    public class GetLeaderboardResult
+    {
+        public List<PlayerLeaderboardEntry> Leaderboard;
+        public int Version;
+    }
+
+    public class GetLeaderboardAroundPlayerRequest
+    {
+        public string PlayFabId;
+        public string StatisticName;
+        public int? MaxResultsCount;
+    }
+
+    public class GetLeaderboardAroundPlayerResult
+    {
+        public List<PlayerLeaderboardEntry> Leaderboard;
+        public int Version;
+    }
+
+    public class GetTimeRequest
+    {
+    }
+
+    public class GetTimeResult
+    {
+        public DateTime Time;
+    }
+
+    public class GetTitleDataRequest
+    {
+    }
+
+    public class GetTitleDataResult
+    {
+        public Dictionary<string, string> Data;
+    }
+}
