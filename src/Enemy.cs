@@ -1994,6 +1994,7 @@ public class Enemy : MonoBehaviour
 
                     //extra step, remove from current enemy list
                     EnemyManager.Instance.listCurrEnemies.Remove(this);
+                    if (isOrcHorde) EnemyManager.Instance.orcsInPlay--;
                     Destroy(this.gameObject);
 
                     // A fleeing special enemy may be the last one alive, so the wave is completed

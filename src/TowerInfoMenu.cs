@@ -531,22 +531,24 @@ public class TowerInfoMenu : MonoBehaviour
 
             passiveIcon5.sprite = thisTower.subClass.passiveSprite5;
             passiveName5.text = thisTower.subClass.passiveTitle5;
-            // Passive 5 has fixed text and does not reset or set unlocked, so its colours follow
-            // passive 4's unlock state.
+            // Passive 5 has fixed text; its unlock state comes from its own tree level.
             if (thisTower.subClass.towerID == 191)
             {
                 passiveLevel5.text = "Level " + GameManager.Instance.exotic1Tree6;
                 passiveDesc5.text = "All melee heroes gain +10% attack speed.";
+                unlocked = GameManager.Instance.exotic1Tree6 > 0;
             }
             else if (thisTower.subClass.towerID == 291)
             {
                 passiveLevel5.text = "Level " + GameManager.Instance.exotic2Tree6;
                 passiveDesc5.text = "All kills by range heroes drop +1 base gold.";
+                unlocked = GameManager.Instance.exotic2Tree6 > 0;
             }
             else if (thisTower.subClass.towerID == 391)
             {
                 passiveLevel5.text = "Level " + GameManager.Instance.exotic3Tree6;
                 passiveDesc5.text = "All mage heroes gain a 1% chance to stun the enemy.";
+                unlocked = GameManager.Instance.exotic3Tree6 > 0;
             }
 
             if (unlocked)

@@ -2821,7 +2821,8 @@ public class UIManager : MonoBehaviour
         }
 
         // Towers return to the spots stored in onPlaceNum, which is 1-based, hence the - 1 when
-        // indexing placements. numActiveTowers is rebuilt from zero, as doChallengeMap reset it.
+        // indexing placements. numActiveTowers is rebuilt from zero.
+        TowerManager.Instance.numActiveTowers = 0;
         for (int i = 0; i < TowerManager.Instance.listTowers.Count; i++)
         {
             Tower thisTower = TowerManager.Instance.listTowers[i];
@@ -2903,6 +2904,16 @@ public class UIManager : MonoBehaviour
         orcHordeText.text = "30s";
 
         Instance.orcHordeIncomingPanel.SetActive(true);
+    }
+
+    public void clickedPlayBossRushButton()
+    {
+        bossRushPanel.SetActive(false);
+
+        // Each completed wave goes on to the next boss wave until the target.
+        bossRushActive = 10;
+
+        updateBossRushButton();
     }
 
     // Artifact Button (only for new players, until you unlock 2nd destiny)
