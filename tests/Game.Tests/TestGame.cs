@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
@@ -30,6 +31,47 @@ public static class TestGame
     {
         Reset(kongregateUser);
         Scenes.Start();
+    }
+
+    /// <summary>Starts the game again as a new run of the program would, keeping the server store and PlayerPrefs.</summary>
+    public static void Restart(string kongregateUser = "1|Player")
+    {
+        Engine.Reset();
+        PlayerPrefs.FilePath = PlayerPrefs.FilePath;
+        PlayFab.PlayFabClientAPI.ForgetAllCredentials();
+        Environment.SetEnvironmentVariable("KONGREGATE_USER", kongregateUser);
+        Kongregate.KongregatePage.Reset();
+        Scenes.Start();
+    }
+
+    /// <summary>Signs a new player in and plays until the game scene is loaded.</summary>
+    public static void StartInGame(string kongregateUser = "1|Player")
+    {
+        Start(kongregateUser);
+        RunUntil(() => Engine.activeScene == "GameScene" && SceneLoadManager.Instance != null && SceneLoadManager.Instance.gameIsLoaded);
+    }
+
+    /// <summary>The game scene with the tutorial done, as a returning player has it.</summary>
+    public static void StartPlaying()
+    {
+        StartInGame();
+        DataManager.Instance.onTutNum = 99;
+        UIManager.Instance.tutBg.SetActive(false);
+    }
+
+    /// <summary>The server store as JSON.</summary>
+    public static JsonNode Store()
+    {
+        return JsonNode.Parse(File.ReadAllText(PlayFab.PlayFabStore.FilePath));
+    }
+
+    /// <summary>Writes title data into the server store.</summary>
+    public static void SetTitleData(string key, string value)
+    {
+        JsonNode store = File.Exists(PlayFab.PlayFabStore.FilePath) ? Store() : new JsonObject();
+        if (store["TitleData"] == null) { store["TitleData"] = new JsonObject(); }
+        store["TitleData"][key] = value;
+        File.WriteAllText(PlayFab.PlayFabStore.FilePath, store.ToJsonString());
     }
 
     /// <summary>Plays frames until the condition holds; fails after the given seconds of game time.</summary>
