@@ -59,6 +59,30 @@ public static class TestGame
         UIManager.Instance.tutBg.SetActive(false);
     }
 
+    /// <summary>Builds the unlocked hero on the placement (1-based) by clicking it and the hero's build button.</summary>
+    public static Tower Build(int towerIndex, int placeNum)
+    {
+        Tower tower = TowerManager.Instance.listTowers[towerIndex];
+        tower.isUnlocked = true;
+        Engine.Click(TowerManager.Instance.listTowerPlacements[placeNum - 1].gameObject);
+        Assert.True(TowerManager.Instance.buildTowerMenu.activeSelf);
+        Find<TowerBuildCell>(TowerManager.Instance.buildTowerMenu, c => c.thisTower == tower).clickedBuild();
+        return tower;
+    }
+
+    /// <summary>The first script of that type under the object that matches.</summary>
+    public static T Find<T>(GameObject root, Func<T, bool> match) where T : Component
+    {
+        T found = root.GetComponent<T>();
+        if (found != null && match(found)) { return found; }
+        foreach (Transform child in root.transform)
+        {
+            found = Find(child.gameObject, match);
+            if (found != null) { return found; }
+        }
+        return null;
+    }
+
     /// <summary>The server store as JSON.</summary>
     public static JsonNode Store()
     {
@@ -83,11 +107,13 @@ public static class TestGame
             Assert.True(Engine.time < end, "condition not reached in " + seconds + " s of game time");
             Engine.Frame();
         }
+        Assert.Empty(Engine.errors);
     }
 
     public static void Run(float seconds)
     {
         float end = Engine.time + seconds;
         while (Engine.time < end) { Engine.Frame(); }
+        Assert.Empty(Engine.errors);
     }
 }
