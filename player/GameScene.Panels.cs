@@ -13,13 +13,19 @@ public static partial class Scenes
         UIManager ui = uiManager;
 
         // Inspector values a new player's game cannot run without: the game speed, the first wave
-        // as a prestige sets it, sound on (the tutorial's mute button turns it off) and three
+        // as a prestige sets it, sound on (the tutorial's mute button turns it off), a daily-play
+        // streak of 1 (the first collect pays for one day; a missed day resets it to 1) and three
         // missions per tier, with the need values the claim methods give those types.
         if (gm.settings2xSpeed == 0f) { gm.settings2xSpeed = 1f; }
         gm.onWaveNum = 1;
         gm.baseEnemyHp = 10;
         gm.settingsSounds = true;
         gm.settingsMusic = true;
+        gm.dailyPlayConsecDays = 1;
+        // The tutorial's purchases: one common hero (10 BPS) and its first level (5 gold); their
+        // buttons stay off without them.
+        gm.resBps = 10;
+        gm.resGold = 5;
         gm.m1Num = 1; gm.m1NeedVal = 750;
         gm.m2Num = 2; gm.m2NeedVal = 300;
         gm.m3Num = 3; gm.m3NeedVal = 300;

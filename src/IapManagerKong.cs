@@ -83,7 +83,7 @@ public class IapManagerKong : MonoBehaviour
             GameManager.Instance.leadMoneyDaily += 5;
 
         } else if (savePurchaseId == IapManagerKong.iapRes3) {
-            if (iapPanel.gameObject.activeSelf) {
+            if (iapPanel.gameObject.activeInHierarchy) {
                 GameManager.Instance.resGold += iapPanel.resGold2;
                 GameManager.Instance.resBps += iapPanel.resGems2;
                 GameManager.Instance.resGems += iapPanel.resGems2;
@@ -203,6 +203,7 @@ public class IapManagerKong : MonoBehaviour
                 if (minRareLevel == ranger.tierLevel)
                 {
                     GameManager.Instance.heroColl4 += 1;
+                    GameManager.Instance.statHeroCollections += 1;
                 }
             }
 
@@ -221,6 +222,7 @@ public class IapManagerKong : MonoBehaviour
                 if (minRareLevel == assassin.tierLevel)
                 {
                     GameManager.Instance.heroColl5 += 1;
+                    GameManager.Instance.statHeroCollections += 1;
                 }
             }
 
@@ -297,6 +299,7 @@ public class IapManagerKong : MonoBehaviour
                 if (minRareLevel == necromancer.tierLevel)
                 {
                     GameManager.Instance.heroColl6 += 1;
+                    GameManager.Instance.statHeroCollections += 1;
                 }
             }
 
@@ -315,6 +318,7 @@ public class IapManagerKong : MonoBehaviour
                 if (minRareLevel == warden.tierLevel)
                 {
                     GameManager.Instance.heroColl7 += 1;
+                    GameManager.Instance.statHeroCollections += 1;
                 }
             }
 

@@ -615,6 +615,9 @@ public class UIManager : MonoBehaviour
             GameObject thisEnemyObject = thisEnemy.gameObject;
 
             EnemyManager.Instance.listCurrEnemies.Remove(thisEnemy);
+            // Nothing pauses the game here, so the leaked enemy must stop now: its Update before
+            // the Destroy takes effect would leak again and reopen the panel.
+            thisEnemy.enabled = false;
             Destroy(thisEnemyObject);
         }
 
