@@ -149,14 +149,6 @@ public static partial class Scenes
             return field.transform;
         }
 
-        // A plain object under the parent.
-        GameObject Child(string name, Transform parent)
-        {
-            GameObject go = new GameObject(name);
-            go.transform.SetParent(parent);
-            return go;
-        }
-
         List<Transform> Path(string name, Transform parent, float[] xz)
         {
             Transform root = Child(name, parent).transform;
@@ -190,12 +182,6 @@ public static partial class Scenes
             List<T> pool = new List<T>();
             for (int i = 0; i < count; i++) { pool.Add(Hidden(make())); }
             return pool;
-        }
-
-        T Hidden<T>(T c) where T : Component
-        {
-            c.gameObject.SetActive(false);
-            return c;
         }
 
         List<GameObject> Objects<T>(List<T> pool) where T : Component

@@ -207,21 +207,6 @@ public static partial class Scenes
         iap.skillTreePanel = tree;
 
         // Helpers, local so that the other parts may use the same names.
-        // A plain object under the parent, shown or hidden.
-        GameObject Child(string name, Transform parent, bool active)
-        {
-            GameObject go = new GameObject(name);
-            if (parent != null) { go.transform.SetParent(parent); }
-            go.SetActive(active);
-            return go;
-        }
-
-        T Hidden<T>(T c) where T : Component
-        {
-            c.gameObject.SetActive(false);
-            return c;
-        }
-
         // A tab object: the one another part made (moved under its menu panel if it had no
         // parent), else a plain one.
         GameObject Tab(GameObject made, string name, Transform parent, bool active)
@@ -239,13 +224,6 @@ public static partial class Scenes
         }
 
         // Blank art: the code only indexes these lists and hands the sprites on.
-        List<Sprite> Sprites(string name, int count)
-        {
-            List<Sprite> list = new List<Sprite>();
-            for (int i = 0; i < count; i++) { list.Add(new Sprite { name = name + " " + i }); }
-            return list;
-        }
-
         // The 34 rows of a leaderboard table, with the two highlights that copy a row's position.
         List<LeaderboardsCell> Cells(Transform table, out GameObject top25, out GameObject nearYou)
         {

@@ -229,27 +229,5 @@ public static partial class Scenes
             return list;
         }
 
-        // A plain object under the parent, shown or hidden.
-        GameObject Child(string name, Transform parent, bool active)
-        {
-            GameObject go = new GameObject(name);
-            if (parent != null) { go.transform.SetParent(parent); }
-            go.SetActive(active);
-            return go;
-        }
-
-        T Hidden<T>(T c) where T : Component
-        {
-            c.gameObject.SetActive(false);
-            return c;
-        }
-
-        // Blank art: the code only indexes these lists and hands the sprites on.
-        List<Sprite> Sprites(string name, int count)
-        {
-            List<Sprite> list = new List<Sprite>();
-            for (int i = 0; i < count; i++) { list.Add(new Sprite { name = name + " " + i }); }
-            return list;
-        }
     }
 }
