@@ -81,6 +81,7 @@ public class StartupTests
         TestGame.StartPlaying();
         GameManager.Instance.onWaveNum = 7;
         GameManager.Instance.resGold = 1234;
+        GameManager.Instance.onMapNum = 2;
         Tower tower = TowerManager.Instance.listTowers[0];
         tower.onPlaceNum = 2;
         Engine.Quit();
@@ -91,6 +92,9 @@ public class StartupTests
         TestGame.RunUntil(() => SceneLoadManager.Instance != null && SceneLoadManager.Instance.gameIsLoaded);
         Assert.Equal(7, GameManager.Instance.onWaveNum);
         Assert.Equal(1234, GameManager.Instance.resGold);
+        Assert.True(UIManager.Instance.listMaps[2].activeSelf);
+        Assert.False(UIManager.Instance.listMaps[0].activeSelf);
+        Assert.Same(TowerManager.Instance.listPlacementsTemple, TowerManager.Instance.listTowerPlacements);
         Assert.Same(TowerManager.Instance.listTowers[0], TowerManager.Instance.listTowerPlacements[1].thisTower);
         Assert.Equal(1, TowerManager.Instance.numActiveTowers);
     }
