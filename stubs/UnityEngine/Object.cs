@@ -51,6 +51,7 @@ namespace UnityEngine
         internal bool activeSelfValue = true;
         internal bool isPrefab;
         internal bool keepOnLoad;
+        internal bool inScene;   // in Engine's list of live objects
 
         public GameObject() : this("New Game Object") { }
 
