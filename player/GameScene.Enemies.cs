@@ -63,7 +63,8 @@ public static partial class Scenes
         }
 
         // UI that follows the enemies: bars, followers, damage texts, the focus arrow, banners.
-        Transform combatUi = SceneParent(ref ui.combatUiParent, "Combat UI");
+        ui.combatUiParent = new GameObject("Combat UI");
+        Transform combatUi = ui.combatUiParent.transform;
         ui.enemyHpBarPool = Pool(BarPool, () => HpBar("Enemy Hp Bar", combatUi));
         ui.orcHordeHpBarPool = Pool(FollowerPool, () => HpBar("Orc Horde Hp Bar", combatUi));
         ui.enemyHpBarBoss = Hidden(HpBar("Boss Hp Bar", combatUi));
@@ -91,7 +92,8 @@ public static partial class Scenes
         ui.orcHordeIncomingPanel = Banner("Orc Horde Incoming Panel", combatUi);
 
         // Objects in the field: shields, status followers, marks, drops and effects.
-        Transform combat = SceneParent(ref ui.combatObjectsParent, "Combat Objects");
+        ui.combatObjectsParent = new GameObject("Combat Objects");
+        Transform combat = ui.combatObjectsParent.transform;
         ui.enemyMeleeShieldPool = Pool(FollowerPool, () => Make<EnemyShield>("Enemy Shield Melee", combat));
         ui.enemyRangeShieldPool = Pool(FollowerPool, () => Make<EnemyShield>("Enemy Shield Range", combat));
         ui.enemyMageShieldPool = Pool(FollowerPool, () => Make<EnemyShield>("Enemy Shield Mage", combat));
@@ -141,13 +143,6 @@ public static partial class Scenes
         ui.particlesBuiltTower = Engine.MakePrefab(built.gameObject);
 
         // Helpers, local so that the other parts may use the same names.
-
-        // The scene parent held in a UIManager field, made here unless another part made it.
-        Transform SceneParent(ref GameObject field, string name)
-        {
-            if (field == null) { field = new GameObject(name); }
-            return field.transform;
-        }
 
         List<Transform> Path(string name, Transform parent, float[] xz)
         {

@@ -12,11 +12,10 @@ public static partial class Scenes
         GameManager gm = gameManager;
         UIManager ui = uiManager;
 
-        // Inspector values a new player's game cannot run without: the game speed, the first wave
-        // as a prestige sets it, sound on (the tutorial's mute button turns it off), a daily-play
+        // Inspector values a new player's game cannot run without: the first wave as a prestige
+        // sets it, sound on (the tutorial's mute button turns it off), a daily-play
         // streak of 1 (the first collect pays for one day; a missed day resets it to 1) and three
         // missions per tier, with the need values the claim methods give those types.
-        if (gm.settings2xSpeed == 0f) { gm.settings2xSpeed = 1f; }
         gm.onWaveNum = 1;
         gm.baseEnemyHp = 10;
         gm.settingsSounds = true;
@@ -75,15 +74,6 @@ public static partial class Scenes
 
         GameObject canvas = new GameObject("Canvas");
 
-        // Maps, unless the towers part made them with its placements: the first one shows.
-        if (ui.listMaps == null || ui.listMaps.Count == 0)
-        {
-            string[] maps = { "Dungeon", "Islands", "Temple", "Undead", "Desert" };
-            ui.listMaps = new List<GameObject>();
-            foreach (string map in maps) { ui.listMaps.Add(Child("Map " + map, null, ui.listMaps.Count == 0)); }
-        }
-        if (ui.mapChallenge == null) { ui.mapChallenge = Child("Map Challenge", null, false); }
-
         // HUD: the minigame buttons show from the start (only a challenge map hides them).
         Transform hud = Child("HUD", canvas.transform, true).transform;
         ui.bountyImage = Make<Image>("Bounty Button", hud);
@@ -117,10 +107,10 @@ public static partial class Scenes
         foreach (string title in titles) { ui.mainMenuButtons.Add(Child(title + " Button", menu, true)); }
         ui.resMainButton = ui.mainMenuButtons[1];
 
-        // Heroes: the hero shop tabs, whose objects the towers part may have made.
+        // Heroes: the hero shop tabs, which the towers part made.
         Transform heroes = Child("Heroes Panel", menu, true).transform;
-        ui.heroUnlockPanel = Tab(ui.heroUnlockPanel, "Hero Unlock Panel", heroes, true);
-        ui.heroViewPanel = Tab(ui.heroViewPanel, "Hero View Panel", heroes, false);
+        ui.heroUnlockPanel.transform.SetParent(heroes);
+        ui.heroViewPanel.transform.SetParent(heroes);
 
         // Research: skills, auras (runestones) and the skill tree.
         Transform research = Child("Research Panel", menu, false).transform;
@@ -207,15 +197,6 @@ public static partial class Scenes
         iap.skillTreePanel = tree;
 
         // Helpers, local so that the other parts may use the same names.
-        // A tab object: the one another part made (moved under its menu panel if it had no
-        // parent), else a plain one.
-        GameObject Tab(GameObject made, string name, Transform parent, bool active)
-        {
-            if (made == null) { return Child(name, parent, active); }
-            if (made.transform.parent == null) { made.transform.SetParent(parent); }
-            return made;
-        }
-
         // A button whose label is its first child, as UIManager.updateButton colours it.
         Text Label(ref Button button, string name, Transform parent)
         {
@@ -223,7 +204,6 @@ public static partial class Scenes
             return Make<Text>("Text", button.transform);
         }
 
-        // Blank art: the code only indexes these lists and hands the sprites on.
         // The 34 rows of a leaderboard table, with the two highlights that copy a row's position.
         List<LeaderboardsCell> Cells(Transform table, out GameObject top25, out GameObject nearYou)
         {
