@@ -19,20 +19,12 @@ public class CombatTests
         Assert.False(UIManager.Instance.defeatPanel.activeSelf || UIManager.Instance.defeatNewPlayerPanel.activeSelf);
     }
 
-    /// <summary>Two enemies of a wave, on the path, with known hp and no skills.</summary>
+    /// <summary>A new wave without heroes, once two of its enemies are on the path.</summary>
     static Enemy[] twoEnemies()
     {
         TestGame.StartPlaying();
         EnemyManager.Instance.spawnNewWave();
-        TestGame.RunUntil(() => EnemyManager.Instance.listCurrEnemies.Count(e => e.isInGameArea) >= 2);
-        Enemy[] enemies = EnemyManager.Instance.listCurrEnemies.Where(e => e.isInGameArea).Take(2).ToArray();
-        foreach (Enemy e in enemies)
-        {
-            e.currHp = 1000000;
-            e.skillNum = 0;
-            e.armorHp = 0;
-        }
-        return enemies;
+        return TestGame.EnemiesOnPath();
     }
 
     /// <summary>Fires a pooled shot as Tower.dealDmg does.</summary>

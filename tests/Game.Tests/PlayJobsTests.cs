@@ -184,15 +184,7 @@ public class PlayJobsTests
     {
         TestGame.StartPlaying();
         TestGame.Build(0, 6);
-        TestGame.RunUntil(() => EnemyManager.Instance.listCurrEnemies.Count(e => e.isInGameArea) >= 2, 20f);
-        Enemy[] enemies = EnemyManager.Instance.listCurrEnemies.Where(e => e.isInGameArea).ToArray();
-        foreach (Enemy e in enemies)
-        {
-            e.currHp = 1000000;
-            e.skillNum = 0;
-            e.armorHp = 0;
-        }
-        return enemies;
+        return TestGame.EnemiesOnPath();
     }
 
     [Fact]

@@ -6,22 +6,17 @@ using Xunit;
 /// <summary>Tournament cards, bounty keys and the skill tree, Boss Rush, and the mended slips.</summary>
 public class RewardsAndMendsTests
 {
-    static int cardLevels()
-    {
-        return typeof(GameManager).GetFields().Where(f => f.Name.StartsWith("card") && f.FieldType == typeof(int)).Sum(f => (int)f.GetValue(GameManager.Instance));
-    }
-
     [Fact]
     public void TournamentClaimDrawsCardsFromTheCollectionAndRaisesTheirLevels()
     {
         TestGame.StartPlaying();
         TournamentPanel tournament = UIManager.Instance.tournPanel.GetComponent<TournamentPanel>();
         TournRewardsPanel rewards = tournament.tournRewardsPanel;
-        int levels = cardLevels();
+        int levels = TestGame.CardLevels();
         rewards.commonNum = 2;
         rewards.legendaryNum = 1;
         tournament.claimPanel.SetActive(true);
-        Assert.Equal(levels + 3, cardLevels());
+        Assert.Equal(levels + 3, TestGame.CardLevels());
         Assert.Equal(3, rewards.listCells.Count);
         Assert.All(rewards.listCells, c => Assert.Contains(c.GetComponent<NewCardCell>().tournCard, CollectionsManager.Instance.listCards));
         Assert.True(GameManager.Instance.tournClaimedReward);

@@ -67,12 +67,6 @@ public class ShopJobsTests
     }
 
     /// <summary>The sum of every tournament card level (GameManager.card*).</summary>
-    static int cardLevels()
-    {
-        return typeof(GameManager).GetFields().Where(f => f.Name.StartsWith("card") && f.FieldType == typeof(int))
-            .Sum(f => (int)f.GetValue(GameManager.Instance));
-    }
-
     static TournamentPanel tournPanel { get { return UIManager.Instance.tournPanel.GetComponent<TournamentPanel>(); } }
 
     /// <summary>What a purchase may change: resources, purchases, speed, money spent, heroes and collections.</summary>
@@ -297,7 +291,7 @@ public class ShopJobsTests
         joined(day, 9, 3);   // as the time check shows it the day after: claim
         addRivals("Tourn B9", "Rival", 4200000);
         setOwnStatistic("Tourn B9", 2500000);
-        int levels = cardLevels();
+        int levels = TestGame.CardLevels();
 
         TournamentPanel panel = openTournament();
         panel.clickedClaimButton();
@@ -307,7 +301,7 @@ public class ShopJobsTests
         Assert.Equal("2", rewards.placeText.text);
         Assert.Equal("9", rewards.bracketText.text);
         int cards = rewards.commonNum + rewards.uncommonNum + rewards.rareNum + rewards.ultraNum + rewards.legendaryNum;
-        Assert.Equal(levels + cards, cardLevels());
+        Assert.Equal(levels + cards, TestGame.CardLevels());
         Assert.Equal(cards, rewards.cellsParent.childCount);
         Assert.True((bool)savedGame()["tournClaimedReward"]);
 
@@ -320,7 +314,7 @@ public class ShopJobsTests
         Assert.Equal(4, GameManager.Instance.tournStatus);
         UIManager.Instance.clickedTournButton();
         Assert.False(UIManager.Instance.tournPanel.activeSelf);
-        Assert.Equal(levels + cards, cardLevels());
+        Assert.Equal(levels + cards, TestGame.CardLevels());
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
@@ -68,6 +69,26 @@ public static class TestGame
         Assert.True(TowerManager.Instance.buildTowerMenu.activeSelf);
         Find<TowerBuildCell>(TowerManager.Instance.buildTowerMenu, c => c.thisTower == tower).clickedBuild();
         return tower;
+    }
+
+    /// <summary>Plays until a wave has two enemies on the path, then gives those on it known hp and no skills.</summary>
+    public static Enemy[] EnemiesOnPath()
+    {
+        RunUntil(() => EnemyManager.Instance.listCurrEnemies.Count(e => e.isInGameArea) >= 2, 20f);
+        Enemy[] enemies = EnemyManager.Instance.listCurrEnemies.Where(e => e.isInGameArea).ToArray();
+        foreach (Enemy e in enemies)
+        {
+            e.currHp = 1000000;
+            e.skillNum = 0;
+            e.armorHp = 0;
+        }
+        return enemies;
+    }
+
+    /// <summary>The sum of the GameManager's tournament card levels.</summary>
+    public static int CardLevels()
+    {
+        return typeof(GameManager).GetFields().Where(f => f.Name.StartsWith("card") && f.FieldType == typeof(int)).Sum(f => (int)f.GetValue(GameManager.Instance));
     }
 
     /// <summary>The first script of that type under the object that matches.</summary>
