@@ -13,9 +13,9 @@ public static partial class Scenes
         UIManager ui = uiManager;
 
         // Inspector values a new player's game cannot run without: the first wave as a prestige
-        // sets it, sound on (the tutorial's mute button turns it off), a daily-play
-        // streak of 1 (the first collect pays for one day; a missed day resets it to 1) and three
-        // missions per tier, with the need values the claim methods give those types.
+        // sets it, sound on (the tutorial's mute button turns it off), a daily-play streak of 1
+        // (the first collect pays for one day; a missed day resets it to 1) and three missions per
+        // tier, with the need values the claim methods give those types.
         gm.onWaveNum = 1;
         gm.baseEnemyHp = 10;
         gm.settingsSounds = true;
