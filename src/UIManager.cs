@@ -2913,8 +2913,8 @@ public class UIManager : MonoBehaviour
     {
         bossRushPanel.SetActive(false);
 
-        // Each completed wave goes on to the next boss wave until the target.
-        bossRushActive = 10;
+        // Each completed wave goes on to the next multiple of 5 until the target.
+        bossRushActive = 5;
 
         updateBossRushButton();
     }

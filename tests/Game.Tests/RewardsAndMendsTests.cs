@@ -41,11 +41,11 @@ public class RewardsAndMendsTests
     }
 
     [Fact]
-    public void BossRushJumpsToTheNextBossWaveAndEndsAtItsTarget()
+    public void BossRushStepsByFiveAndEndsAtItsTarget()
     {
         TestGame.StartPlaying();
         GameManager.Instance.onWaveNum = 37;
-        GameManager.Instance.maxBossRushWave = 50;
+        GameManager.Instance.maxBossRushWave = 45;
         UIManager.Instance.clickedOpenBossRushPanel();
         Assert.True(UIManager.Instance.bossRushPanel.activeSelf);
         UIManager.Instance.clickedPlayBossRushButton();
@@ -53,10 +53,10 @@ public class RewardsAndMendsTests
         GameManager.Instance.completedWave();
         Assert.Equal(40, GameManager.Instance.onWaveNum);
         GameManager.Instance.completedWave();
-        Assert.Equal(50, GameManager.Instance.onWaveNum);
+        Assert.Equal(45, GameManager.Instance.onWaveNum);
         Assert.Equal(0, UIManager.Instance.bossRushActive);
         GameManager.Instance.completedWave();
-        Assert.Equal(51, GameManager.Instance.onWaveNum);
+        Assert.Equal(46, GameManager.Instance.onWaveNum);
     }
 
     [Fact]
