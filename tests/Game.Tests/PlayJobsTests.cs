@@ -544,9 +544,15 @@ public class PlayJobsTests
     {
         TestGame.StartPlaying();
         UIManager ui = UIManager.Instance;
-        ui.eulaPanel.SetActive(true);
+        Assert.True(ui.eulaPanel.activeSelf);
         ui.clickedAcceptEULA();
         Assert.True(GameManager.Instance.hasAcceptedEULA);
+        Assert.False(ui.eulaPanel.activeSelf);
+        Engine.Quit();
+        TestGame.Run(1f);
+        TestGame.Restart();
+        TestGame.RunUntil(() => SceneLoadManager.Instance != null && SceneLoadManager.Instance.gameIsLoaded, 5f);
+        ui = UIManager.Instance;
         Assert.False(ui.eulaPanel.activeSelf);
         Assert.Contains("OpenURL: https://www.gamestudio.example/eula", output(ui.clickedViewTermsOfUse));
         Assert.Contains("OpenURL: https://www.gamestudio.example/privacy-policy", output(ui.clickedViewPrivacyPolicy));
