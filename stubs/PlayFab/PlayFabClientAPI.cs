@@ -18,6 +18,13 @@ namespace PlayFab
         // The PlayFabId of the account the last successful login opened; null before any login.
         private static string sessionPlayFabId;
 
+        // The title's statistics that add up what is sent (the game sends these as amounts since
+        // its last upload); every other statistic keeps the last value sent.
+        private static readonly HashSet<string> summedStatistics = new HashSet<string>
+        {
+            "Total Waves", "Enemies Killed", "Money Spent (Daily)", "Challenge Map Kills", "Epic Boss Kills", "Orc Horde Kills"
+        };
+
         public static void ForgetAllCredentials()
         {
             sessionPlayFabId = null;
@@ -123,7 +130,8 @@ namespace PlayFab
                 }
                 foreach (StatisticUpdate update in request.Statistics)
                 {
-                    me.Statistics[update.StatisticName] = update.Value;
+                    me.Statistics.TryGetValue(update.StatisticName, out int stored);
+                    me.Statistics[update.StatisticName] = summedStatistics.Contains(update.StatisticName) ? stored + update.Value : update.Value;
                 }
                 PlayFabStore.Save(data);
                 return new UpdatePlayerStatisticsResult();

@@ -124,6 +124,12 @@ public class StartupTests
         TestGame.Run(1f);
         Assert.Equal(12, (int)TestGame.Store()["Accounts"][0]["Statistics"]["Highest Wave"]);
         Assert.Equal(0, GameManager.Instance.leadTotalWaves);
+        GameManager.Instance.leadHighestWave = 10;
+        GameManager.Instance.leadTotalWaves = 4;
+        GameManager.Instance.updateLeaderboards();
+        TestGame.Run(1f);
+        Assert.Equal(9, (int)TestGame.Store()["Accounts"][0]["Statistics"]["Total Waves"]);
+        Assert.Equal(10, (int)TestGame.Store()["Accounts"][0]["Statistics"]["Highest Wave"]);
 
         GameManager.Instance.tournBracket = 2;
         GameManager.Instance.tournScore = 40;
