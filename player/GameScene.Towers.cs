@@ -158,9 +158,10 @@ public static partial class Scenes
 
         // Helpers, local so that the other parts may use the same names.
 
-        // A hero parked above the map with its kind, its Animator and its shots. Only the values
+        // A hero parked above the map with its name, kind, Animator and shots. Only the values
         // the code steps from or multiplies by are set: level 1 at 8 base DPS, the first level
-        // step of 5 gold and milestone at 25, the first tier at 10 exp, multipliers of 1.
+        // step of 5 gold and milestone at 25, the first tier at 10 exp, multipliers of 1, and a
+        // 60 s spell cooldown.
         Tower Hero(int id)
         {
             Tower tower = Make<Tower>("Tower " + id, towers);
@@ -173,6 +174,8 @@ public static partial class Scenes
             tower.milestonesBonus = 1f;
             TowerSubClass sub = tower.gameObject.AddComponent<TowerSubClass>();
             sub.towerID = id;
+            sub.towerName = "Hero " + id;
+            sub.activeCooldownTime = 60;
             sub.towerType = id / 100;
             sub.rarity = id / 10 % 10;
             sub.isExoticTower = sub.rarity == 9;
