@@ -550,8 +550,7 @@ public class PlayJobsTests
         Assert.False(ui.eulaPanel.activeSelf);
         Engine.Quit();
         TestGame.Run(1f);
-        TestGame.Restart();
-        TestGame.RunUntil(() => SceneLoadManager.Instance != null && SceneLoadManager.Instance.gameIsLoaded, 5f);
+        TestGame.RestartInGame();
         ui = UIManager.Instance;
         Assert.False(ui.eulaPanel.activeSelf);
         Assert.Contains("OpenURL: https://www.gamestudio.example/eula", output(ui.clickedViewTermsOfUse));

@@ -89,8 +89,7 @@ public class StartupTests
         Assert.NotNull((string)TestGame.Store()["Accounts"][0]["UserData"]["UserData"]["Value"]);
 
         // A saved player skips the intro.
-        TestGame.Restart();
-        TestGame.RunUntil(() => SceneLoadManager.Instance != null && SceneLoadManager.Instance.gameIsLoaded, 5f);
+        TestGame.RestartInGame();
         Assert.Equal(7, GameManager.Instance.onWaveNum);
         Assert.Equal(1234, GameManager.Instance.resGold);
         Assert.True(UIManager.Instance.listMaps[2].activeSelf);

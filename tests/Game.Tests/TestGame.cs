@@ -45,6 +45,13 @@ public static class TestGame
         Scenes.Start();
     }
 
+    /// <summary>Starts the game again and plays until the saved game is loaded, which a saved player reaches without the intro.</summary>
+    public static void RestartInGame()
+    {
+        Restart();
+        RunUntil(() => Engine.activeScene == "GameScene" && SceneLoadManager.Instance != null && SceneLoadManager.Instance.gameIsLoaded, 5f);
+    }
+
     /// <summary>Signs a new player in and plays until the game scene is loaded.</summary>
     public static void StartInGame(string kongregateUser = "1|Player")
     {
