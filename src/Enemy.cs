@@ -1133,6 +1133,7 @@ public class Enemy : MonoBehaviour
                             pickedSkillHeal.SetActive(true);
                         }
                         GameManager.Instance.bountyBoss1Healed = true;
+                        GameManager.Instance.bountyCurrHp = currHp;
                         return;     //no defeat on this
                     }
                 }

@@ -407,6 +407,12 @@ public class FeatureJobsTests
         Enemy boss = EnemyManager.Instance.listCurrEnemies.Single(e => e.isBountyBoss);
         Assert.Equal(hp, boss.currHp);
 
+        // A killing hit on a boss with the heal skill heals it to half, and the kept hp follows.
+        boss.skillNum = 1;
+        boss.takeDamage(hp, false, null, false, false);
+        Assert.Equal(Math.Round(boss.maxHp * 0.5), boss.currHp);
+        Assert.Equal(boss.currHp, gm.bountyCurrHp);
+
         ui.clickedBountyButton();
         Assert.True(ui.bountyReadyToPlaySpawnsRemNo.activeSelf && ui.bountyReadyToPlaySpawnCover.activeSelf);
 
