@@ -74,9 +74,9 @@ public class TournRewardsPanel : MonoBehaviour
         // For example, three cards land at -30, -180 and -330.
         yPos = -30;
 
-        // Each call to a draw method adds exactly one cell and one level, so the loop counts equal
-        // the numbers shown in the rarity labels. A count of zero or less draws nothing for that
-        // rarity.
+        // Each call to a draw method adds one cell and one level, so the loop counts equal the
+        // numbers shown in the rarity labels, unless every card is at maxLvl for that rarity; then
+        // the call adds nothing. A count of zero or less draws nothing for that rarity.
         for(int i = 0; i < legendaryNum; i++)
         {
             getLegendaryCard();
@@ -142,6 +142,9 @@ public class TournRewardsPanel : MonoBehaviour
             }
         }
 
+        // With every card already at maxLvl for this rarity there is nothing to draw.
+        if (legendaryCards.Count == 0) return;
+
         // The int overload of Random.Range excludes the upper bound, so the index stays within 0
         // to Count - 1.
         int selectedNum = Random.Range(0, legendaryCards.Count);
@@ -190,6 +193,7 @@ public class TournRewardsPanel : MonoBehaviour
             }
         }
 
+        if (ultraCards.Count == 0) return;
         int selectedNum = Random.Range(0, ultraCards.Count);
 
         TournCard newTournCard = ultraCards[selectedNum];
@@ -227,6 +231,7 @@ public class TournRewardsPanel : MonoBehaviour
             }
         }
 
+        if (rareCards.Count == 0) return;
         int selectedNum = Random.Range(0, rareCards.Count);
 
         TournCard newTournCard = rareCards[selectedNum];
@@ -264,6 +269,7 @@ public class TournRewardsPanel : MonoBehaviour
             }
         }
 
+        if (uncommonCards.Count == 0) return;
         int selectedNum = Random.Range(0, uncommonCards.Count);
 
         TournCard newTournCard = uncommonCards[selectedNum];
@@ -301,6 +307,7 @@ public class TournRewardsPanel : MonoBehaviour
                 commonCards.Add(currTournCard);
             }
         }
+        if (commonCards.Count == 0) return;
         int selectedNum = Random.Range(0, commonCards.Count);
 
         TournCard newTournCard = commonCards[selectedNum];

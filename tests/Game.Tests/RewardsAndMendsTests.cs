@@ -20,6 +20,19 @@ public class RewardsAndMendsTests
         Assert.Equal(3, rewards.listCells.Count);
         Assert.All(rewards.listCells, c => Assert.Contains(c.GetComponent<NewCardCell>().tournCard, CollectionsManager.Instance.listCards));
         Assert.True(GameManager.Instance.tournClaimedReward);
+
+        // With every legendary card at its cap, a legendary reward draws nothing and the claim still completes.
+        rewards.clickedExitButton();
+        GameManager.Instance.tournClaimedReward = false;
+        foreach (FieldInfo f in typeof(GameManager).GetFields().Where(f => f.Name.StartsWith("card") && f.Name.EndsWith("5")))
+        {
+            f.SetValue(GameManager.Instance, 10);
+        }
+        levels = TestGame.CardLevels();
+        rewards.commonNum = 1;
+        tournament.claimPanel.SetActive(true);
+        Assert.Equal(levels + 1, TestGame.CardLevels());
+        Assert.True(GameManager.Instance.tournClaimedReward);
     }
 
     [Fact]
