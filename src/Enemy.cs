@@ -2029,12 +2029,12 @@ public class Enemy : MonoBehaviour
                 else
                 {
                     onPathNum--;
-                    // Walking backwards must stop at index 1, because index 0 is the offscreen
-                    // spawn point; confusion ends early here and the index is pushed forward
-                    // again.
-                    if(onPathNum == 0)
+                    // Walking backwards stops at the path start: on reaching index 1, or the
+                    // offscreen spawn point at index 0 for an enemy confused before index 1,
+                    // confusion ends early and the enemy heads for index 1 again.
+                    if(onPathNum <= 0)
                     {
-                        onPathNum++;
+                        onPathNum = 1;
                         isConfused = false;
                         confusedTimer = 0f;
                     }

@@ -58,6 +58,17 @@ public class CombatTests
     }
 
     [Fact]
+    public void ConfusionBeforeTheFirstWaypointTurnsTheEnemyBackToThePathStartOnly()
+    {
+        Enemy enemy = twoEnemies().First(e => e.onPathNum == 1);
+        enemy.useSpell(TowerManager.Instance.listTowers.First(t => t.subClass.towerID == 321));
+        Assert.True(enemy.isConfused);
+        TestGame.RunUntil(() => !enemy.isConfused, 5f);
+        Assert.Equal(1, enemy.onPathNum);
+        TestGame.RunUntil(() => enemy.onPathNum == 2, 20f);
+    }
+
+    [Fact]
     public void BounceShotHitsASecondEnemyForTheRatio()
     {
         Enemy[] enemies = twoEnemies();
