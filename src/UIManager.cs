@@ -1874,10 +1874,9 @@ public class UIManager : MonoBehaviour
 
     public void clickedWatchAdButton()
     {
-        isWatchingAd = true;
-
         if (Advertisement.IsReady("rewardedVideo"))
         {
+            isWatchingAd = true;
             var options = new ShowOptions { resultCallback = HandleShowResult };
             Advertisement.Show("rewardedVideo", options);
         }

@@ -93,6 +93,14 @@ public class FeatureJobsTests
         Assert.Equal(6, kinds.Count);
         Assert.Equal(ads, gm.adsWatched);
         Assert.Equal(ads / 5, gm.adMilestones);
+
+        // Watch pressed with no video ready plays nothing and leaves the game running.
+        UnityEngine.Advertisements.Advertisement.Reset();
+        ui.clickedVideoAdButton();
+        ui.clickedWatchAdButton();
+        ui.clickedExitButton(ui.videoAdPanel);
+        TestGame.Run(0.2f);
+        Assert.False(ui.gameIsPaused);
     }
 
     // Job 19
