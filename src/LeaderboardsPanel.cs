@@ -131,7 +131,20 @@ public class LeaderboardsPanel : MonoBehaviour {
 		// passed since the last fetch, so the servers are asked at most once a minute.
 		if (UIManager.Instance.updateLeaderboardTimer >= 60f) {
 			updateLeaderboards();
+		} else if (!(loadedHighestWave && loadedTotalWaves && loadedEnemiesKilled && loadedChallengeMap && loadedEpicBoss && loadedOrcHorde)) {
+			// The fetch is still running, so the loading panel stays up until Update draws the six
+			// boards.
+			loadingPanel.SetActive(true);
 		} else {
+			// Every cell is blanked and both highlights hidden first, so no row or highlight of the
+			// board shown before stays.
+			foreach (LeaderboardsCell cell in listCells) {
+				cell.placeText.text = "";
+				cell.nameText.text = "";
+				cell.scoreText.text = "";
+			}
+			highlightCellTop25.SetActive(false);
+			highlightCellNearYou.SetActive(false);
 			if (onLeaderboard == 0) {
 				// Each index i fills cell i, so listCells must hold at least as many cells as the
 				// longest list. That can be up to 25 top rows plus 9 extra rows, 34 in all.
@@ -289,7 +302,7 @@ public class LeaderboardsPanel : MonoBehaviour {
 							loadedHighestWave = true;
 						},
 						error2 => {
-
+							loadFailed();
 						});
 				} else {
 					//if you were in the top25 then get the spots right after the top 25
@@ -313,13 +326,13 @@ public class LeaderboardsPanel : MonoBehaviour {
 							loadedHighestWave = true;
 						},
 						error2 => {
-
+							loadFailed();
 						});
 				}
 
 			},
 			error => {
-
+				loadFailed();
 			});
 
 		//get total waves leaderboards
@@ -370,7 +383,7 @@ public class LeaderboardsPanel : MonoBehaviour {
 							loadedTotalWaves = true;
 						},
 						error2 => {
-
+							loadFailed();
 						});
 				} else {
 					//if you were in the top25 then get the spots right after the top 25
@@ -395,12 +408,12 @@ public class LeaderboardsPanel : MonoBehaviour {
 							loadedTotalWaves = true;
 						},
 						error2 => {
-
+							loadFailed();
 						});
 				}
 			},
 			error => {
-
+				loadFailed();
 			});
 
 		//get enemies Killed leaderboards
@@ -451,7 +464,7 @@ public class LeaderboardsPanel : MonoBehaviour {
 							loadedEnemiesKilled = true;
 						},
 						error2 => {
-
+							loadFailed();
 						});
 				} else {
 					//if you were in the top25 then get the spots right after the top 25
@@ -476,12 +489,13 @@ public class LeaderboardsPanel : MonoBehaviour {
 							loadedEnemiesKilled = true;
 						},
 						error2 => {
-
+							loadFailed();
 						});
 				}
 
 			},
 			error => {
+				loadFailed();
 			});
 
 		//get Challenge Map leaderboards
@@ -532,7 +546,7 @@ public class LeaderboardsPanel : MonoBehaviour {
 							loadedChallengeMap = true;
 						},
 						error2 => {
-
+							loadFailed();
 						});
 				} else {
 					//if you were in the top25 then get the spots right after the top 25
@@ -557,13 +571,13 @@ public class LeaderboardsPanel : MonoBehaviour {
 							loadedChallengeMap = true;
 						},
 						error2 => {
-
+							loadFailed();
 						});
 				}
 
 			},
 			error => {
-
+				loadFailed();
 			});
 
 		//get Epic Boss leaderboards
@@ -614,7 +628,7 @@ public class LeaderboardsPanel : MonoBehaviour {
 							loadedEpicBoss = true;
 						},
 						error2 => {
-
+							loadFailed();
 						});
 				} else {
 					//if you were in the top25 then get the spots right after the top 25
@@ -639,13 +653,13 @@ public class LeaderboardsPanel : MonoBehaviour {
 							loadedEpicBoss = true;
 						},
 						error2 => {
-
+							loadFailed();
 						});
 				}
 
 			},
 			error => {
-
+				loadFailed();
 			});
 
 		//get Orc Horde leaderboards
@@ -696,7 +710,7 @@ public class LeaderboardsPanel : MonoBehaviour {
 							loadedOrcHorde = true;
 						},
 						error2 => {
-
+							loadFailed();
 						});
 				} else {
 					//if you were in the top25 then get the spots right after the top 25
@@ -721,15 +735,25 @@ public class LeaderboardsPanel : MonoBehaviour {
 							loadedOrcHorde = true;
 						},
 						error2 => {
-
+							loadFailed();
 						});
 				}
 
 			},
 			error => {
-
+				loadFailed();
 			});
 
+	}
+
+	/// <summary>
+	/// A failed request shows the not-connected panel instead of the loading panel. The timer is
+	/// set so that the next opening or tab click fetches again.
+	/// </summary>
+	void loadFailed() {
+		loadingPanel.SetActive(false);
+		notConnectedPanel.SetActive(true);
+		UIManager.Instance.updateLeaderboardTimer = 60f;
 	}
 
 	/// <summary>

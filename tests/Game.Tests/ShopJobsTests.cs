@@ -438,6 +438,66 @@ public class ShopJobsTests
         Assert.False(panel.leaderboardsPanel.activeSelf || panel.loadingPanel.activeSelf);
     }
 
+    [Fact]
+    public void LeaderboardsTabClickedWhileLoadingWaitsForTheBoardsAndShowsOnlyTheirRows()
+    {
+        TestGame.StartPlaying();
+        GameManager.Instance.checkTimes();
+        TestGame.Run(1f);
+        addRivals("Highest Wave", "Rival", 300, 200, 100);
+        setOwnStatistic("Highest Wave", 50);
+        setOwnStatistic("Total Waves", 7);
+
+        UIManager ui = UIManager.Instance;
+        ui.openMainMenu();
+        ui.clickedMenuHeaderButton(ui.mainMenuButtons[4]);
+        LeaderboardsPanel panel = ui.mainMenuPanels[4].GetComponent<LeaderboardsPanel>();
+        panel.clickedButton(1);
+        Assert.True(panel.loadingPanel.activeSelf);
+        TestGame.RunUntil(() => panel.leaderboardsPanel.activeSelf, 2f);
+        Assert.Equal(new[] { "Player", "" }, panel.listCells.Take(2).Select(c => c.nameText.text));
+
+        panel.clickedButton(0);
+        Assert.Equal(new[] { "Rival 1", "Rival 2", "Rival 3", "Player" }, panel.listCells.Take(4).Select(c => c.nameText.text));
+        panel.clickedButton(1);
+        Assert.Equal(new[] { "Player", "", "", "" }, panel.listCells.Take(4).Select(c => c.nameText.text));
+        Assert.Equal("", panel.listCells[3].scoreText.text);
+    }
+
+    [Fact]
+    public void LeaderboardsPanelShowsNotConnectedWhenARequestFailsAndFetchesAgainOnTheNextTab()
+    {
+        TestGame.StartPlaying();
+        GameManager.Instance.checkTimes();
+        TestGame.Run(1f);
+        string store = System.IO.File.ReadAllText(PlayFab.PlayFabStore.FilePath);
+        UIManager ui = UIManager.Instance;
+        LeaderboardsPanel panel = ui.mainMenuPanels[4].GetComponent<LeaderboardsPanel>();
+
+        // The six first requests fail.
+        ui.openMainMenu();
+        ui.clickedMenuHeaderButton(ui.mainMenuButtons[4]);
+        System.IO.File.WriteAllText(PlayFab.PlayFabStore.FilePath, "down");
+        Engine.Frame();
+        Assert.True(panel.notConnectedPanel.activeSelf);
+        Assert.False(panel.loadingPanel.activeSelf);
+
+        // The first requests answer and the follow-up requests fail.
+        System.IO.File.WriteAllText(PlayFab.PlayFabStore.FilePath, store);
+        panel.clickedButton(1);
+        Assert.True(panel.loadingPanel.activeSelf);
+        Engine.Frame();
+        System.IO.File.WriteAllText(PlayFab.PlayFabStore.FilePath, "down");
+        Engine.Frame();
+        Assert.True(panel.notConnectedPanel.activeSelf);
+        Assert.False(panel.loadingPanel.activeSelf);
+
+        System.IO.File.WriteAllText(PlayFab.PlayFabStore.FilePath, store);
+        panel.clickedButton(0);
+        TestGame.RunUntil(() => panel.leaderboardsPanel.activeSelf, 2f);
+        Assert.Equal("Player", panel.listCells[0].nameText.text);
+    }
+
     // ---------------------------------------------------------------- Kongregate purchases (job 31)
 
     [Fact]
