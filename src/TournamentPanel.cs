@@ -315,9 +315,14 @@ public class TournamentPanel : MonoBehaviour
             // 34 in all.
             for (int l = 0; l < listPos.Count; l++)
             {
-                // Cells whose index is past listPos.Count keep whatever they showed before.
-                // Nothing clears them.
                 updateTableCell(listCells[l], listPos[l], listName[l], listId[l], listVal[l]);
+            }
+            // Cells past listPos.Count are blanked, so no row of an earlier fetch stays.
+            for (int l = listPos.Count; l < listCells.Count; l++)
+            {
+                listCells[l].placeText.text = "";
+                listCells[l].nameText.text = "";
+                listCells[l].scoreText.text = "";
             }
 
             rankLeaderboardsPanel.SetActive(true);
@@ -329,15 +334,18 @@ public class TournamentPanel : MonoBehaviour
     void updateLeaderboards()
     {
         // The loading panel stays visible until Update sees isLoaded and redraws. On a failed
-        // request it stays visible.
+        // first request it stays visible until the panel is opened again.
         rankLeaderboardsPanel.SetActive(false);
         rankLoadingPanel.SetActive(true);
 
         // The timer is reset before the request is sent, so callers within the next 30 seconds
-        // reuse the lists even if this request fails.
+        // reuse the lists. A failed first request sets it back to 30, so the next opening asks
+        // again.
         UIManager.Instance.updateTournLeaderboardTimer = 0f;
         isLoaded = false;
         inTop25 = false;
+        // The player's place is unknown until their row is drawn from this fetch.
+        savedYourPos = 0;
 
         // The four lists are parallel. Index i in each describes one row, so they are always
         // cleared together and filled together.
@@ -468,14 +476,15 @@ public class TournamentPanel : MonoBehaviour
                                 listVal.Add(player2.StatValue);
                             }
 
-                            // isLoaded turns true only when this second request succeeds. If
-                            // either request fails, the loading panel stays up, and the rewards,
-                            // join, boost and claim clicks keep returning early.
+                            // isLoaded turns true when this second request answers, even with an
+                            // error. If the first request fails, the loading panel stays up, and
+                            // the rewards, join, boost and claim clicks keep returning early.
                             isLoaded = true;
                         },
                         error2 =>
                         {
                             //couldnt get, but its fine, we just won't get friends above and below, just continue on
+                            isLoaded = true;
                         }
                     );
                 }
@@ -507,13 +516,13 @@ public class TournamentPanel : MonoBehaviour
                                 listVal.Add(player2.StatValue);
                             }
 
-                            // Same rule as the around-player branch: only this success path marks
-                            // the panel loaded.
+                            // Same rule as the around-player branch.
                             isLoaded = true;
                         },
                         error2 =>
                         {
                             //couldnt get, but its fine, we just won't get the last 9, just continue on
+                            isLoaded = true;
                         }
                     );
                 }
@@ -521,6 +530,7 @@ public class TournamentPanel : MonoBehaviour
             error =>
             {
                 //couldnt get, but its fine, we just won't get the leaderboards, they'll already see the loading screen
+                UIManager.Instance.updateTournLeaderboardTimer = 30f;
             }
         );
     }
@@ -960,10 +970,13 @@ public class TournamentPanel : MonoBehaviour
 
     /// <summary>
     /// This maps savedYourPos, not a passed-in position, to a payout tier from 1 to 9. For example,
-    /// on a non-WebGL build, bracket 9 at place 20 gives tier 6. A position of 0 falls into tier 1.
+    /// on a non-WebGL build, bracket 9 at place 20 gives tier 6. A position of 0, a place not
+    /// found in the fetched rows, gives the last tier, 9.
     /// </summary>
     public int getBracketPlacement(int _useBracket)
     {
+        if (savedYourPos == 0) { return 9; }
+
         if (Application.platform != RuntimePlatform.WebGLPlayer)
         {
             //this is the bracket payout spots

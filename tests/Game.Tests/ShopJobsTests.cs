@@ -383,6 +383,22 @@ public class ShopJobsTests
             rewards.clickedExitButton();
             TestGame.Run(0.5f);
         }
+
+        // The request around the player fails: the rows already fetched are shown, and the claim,
+        // with no place found, pays the last row, not the place of the claim before.
+        joined(day, 9, 3);
+        setOwnStatistic("Tourn B9", 500);
+        UIManager.Instance.updateTournLeaderboardTimer = 30f;
+        string store = System.IO.File.ReadAllText(PlayFab.PlayFabStore.FilePath);
+        UIManager.Instance.clickedTournButton();
+        Engine.Frame();
+        System.IO.File.WriteAllText(PlayFab.PlayFabStore.FilePath, "down");
+        TestGame.RunUntil(() => tournPanel.rankLeaderboardsPanel.activeSelf, 2f);
+        System.IO.File.WriteAllText(PlayFab.PlayFabStore.FilePath, store);
+        Assert.Equal("Rival 39", tournPanel.listCells[0].nameText.text);
+        tournPanel.clickedClaimButton();
+        TournRewardsPanel last = tournPanel.tournRewardsPanel;
+        Assert.Equal(new[] { 7, 2, 0, 0, 0 }, new[] { last.commonNum, last.uncommonNum, last.rareNum, last.ultraNum, last.legendaryNum });
     }
 
     // ---------------------------------------------------------------- leaderboards panel (job 21)
