@@ -593,11 +593,13 @@ public class TowerUpgradeMenu : MonoBehaviour {
     }
 
     /// <summary>
-    /// Removes the selected tower from the map. Blocked during the tutorial.
+    /// Removes the selected tower from the map. Blocked during the tutorial, and by the remove
+    /// buttons' rule: not the only placed tower, and once per wave.
     /// </summary>
     public void buttonRemove()
     {
         if(DataManager.Instance.onTutNum < 99) return;
+        if(TowerManager.Instance.numActiveTowers <= 1 || GameManager.Instance.movedTower) return;
 
         //EXOTIC ONLY
         if(thisTower.subClass.isExoticTower == true)

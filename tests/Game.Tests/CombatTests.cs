@@ -115,9 +115,20 @@ public class CombatTests
         Assert.Same(tower, TowerManager.Instance.infoTowerMenu.GetComponent<TowerInfoMenu>().thisTower);
         Assert.True(TowerManager.Instance.infoTowerMenu.activeSelf);
 
+        // The only placed hero stays. With three, one is removed per wave, in either hero's menu.
+        menu.buttonRemove();
+        Assert.Same(tower, placement.thisTower);
+        Tower exotic = TestGame.Build(TowerManager.Instance.listTowers.IndexOf(TowerManager.Instance.exoticMelee), 4);
+        TestGame.Build(1, 5);
+        Engine.Click(placement.gameObject);
         menu.buttonRemove();
         Assert.Null(placement.thisTower);
         Assert.Equal(0, tower.onPlaceNum);
-        Assert.Equal(0, TowerManager.Instance.numActiveTowers);
+        Assert.Equal(2, TowerManager.Instance.numActiveTowers);
+        Engine.Click(TowerManager.Instance.listTowerPlacements[3].gameObject);
+        Assert.Same(exotic, TowerManager.Instance.activeTower);
+        menu.buttonRemove();
+        Assert.Equal(4, exotic.onPlaceNum);
+        Assert.Equal(2, TowerManager.Instance.numActiveTowers);
     }
 }
