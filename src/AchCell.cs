@@ -136,7 +136,7 @@ public class AchCell : MonoBehaviour
             }
             else
             {
-                progText.text = string.Format("{0:D1}h {1:D1}m / {2:D1}h {3:D1}m", currTime.Hours, currTime.Minutes, nextTime.Hours, nextTime.Minutes);
+                progText.text = string.Format("{0:D1}h {1:D1}m / {2:D1}h {3:D1}m", (int)currTime.TotalHours, currTime.Minutes, nextTime.Hours, nextTime.Minutes);
             }
 
             // At max this overwrites the text set above with the full days, hours and minutes

@@ -15,6 +15,8 @@ public class BossIncomingText : MonoBehaviour
 
     void OnEnable()
     {
+        // Each showing counts a full 2.5 seconds, also after other code hid the banner early.
+        spawnTimer = 0f;
         // OnEnable can run before Start on first activation, so the Animator is fetched here if it
         // is still missing.
         if (animator == null)

@@ -1361,12 +1361,14 @@ public double bountyCurrHp;
 		PlayFabClientAPI.UpdatePlayerStatistics(request, result =>
 		{
 			Debug.Log("successfully updated leaderboards");
-			leadTotalWaves = 0;
-			leadEnemiesKilled = 0;
-			leadChalMapKills = 0;
-			leadEpicBossKills = 0;
-			leadOrcHordeKills = 0;
-			leadMoneyDaily = 0;
+			// Only the amounts sent are taken off, so what was added while the request was out
+			// goes with the next upload.
+			leadTotalWaves -= request.Statistics[1].Value;
+			leadEnemiesKilled -= request.Statistics[2].Value;
+			leadChalMapKills -= request.Statistics[5].Value;
+			leadEpicBossKills -= request.Statistics[6].Value;
+			leadOrcHordeKills -= request.Statistics[7].Value;
+			leadMoneyDaily -= request.Statistics[4].Value;
 		},
 		error =>
 		{

@@ -108,12 +108,12 @@ public class GoldDrop : MonoBehaviour
                 coin1.transform.localPosition = Vector3.MoveTowards(coin1.transform.localPosition, horizPos1, horizSpeed * Time.deltaTime);
             }
 
-            if (Vector3.Distance(coin1.transform.position, horizPos2) > 0.05f)
+            if (Vector3.Distance(coin2.transform.position, horizPos2) > 0.05f)
             {
                 coin2.transform.localPosition = Vector3.MoveTowards(coin2.transform.localPosition, horizPos2, horizSpeed * Time.deltaTime);
             }
 
-            if (Vector3.Distance(coin1.transform.position, horizPos3) > 0.05f)
+            if (Vector3.Distance(coin3.transform.position, horizPos3) > 0.05f)
             {
                 coin3.transform.localPosition = Vector3.MoveTowards(coin3.transform.localPosition, horizPos3, horizSpeed * Time.deltaTime);
             }

@@ -756,7 +756,7 @@ public class Tower : MonoBehaviour {
     // Check Focus Target
     Enemy focusEnemy = TowerManager.Instance.focusEnemy;
     // The focused enemy overrides the target only while it is within this hero's range.
-    if (focusEnemy != null && focusEnemy.currHp >= 0) {
+    if (focusEnemy != null && focusEnemy.currHp > 0) {
       if (focusEnemy != targetEnemy) {
         if ((focusEnemy.transform.position - transform.position).magnitude <= getRange (false)) {
           targetEnemy = focusEnemy;
