@@ -1972,7 +1972,9 @@ public class Enemy : MonoBehaviour
                     {
                         UIManager.Instance.endChallengeMap();
                     }
-                    else
+                    // A second challenge enemy leaking in the same frame finds the challenge
+                    // already ended, and the normal run is not lost.
+                    else if (!isChallenge)
                     {
                         GameManager.Instance.bountyIsSpawned = false;
                         // Players who have never prestiged and lose by wave 10 get the new-player

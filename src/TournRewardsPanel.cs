@@ -1009,6 +1009,8 @@ public class TournRewardsPanel : MonoBehaviour
         {
             Destroy(listCells[i].gameObject);
         }
+        // Emptied, so the exit after a later claim does not reach these destroyed cells again.
+        listCells.Clear();
         UIManager.Instance.tournPanel.SetActive(false);
         this.gameObject.SetActive(false);
     }

@@ -479,7 +479,18 @@ public class FeatureJobsTests
         TestGame.Build(0, 6);
         Assert.Equal(6, hero.onPlaceNumChallenge);
         ui.clickedChallengeMapStartButton();
-        TestGame.RunUntil(() => ui.challengeMapDefeatPanel.activeSelf, 120f);
+        EnemyManager em = EnemyManager.Instance;
+        TestGame.RunUntil(() => em.challengeKills > 0 && em.listCurrEnemies.Count(e => e.isInGameArea) >= 2, 120f);
+        Assert.False(ui.challengeMapDefeatPanel.activeSelf);
+        // Two enemies leak in the same frame: the challenge ends once, and the run is not lost.
+        // (No enemy spawns in that frame: one that has not started yet has no Animator to stop.)
+        ui.challengeMapReadyToSpawn = false;
+        foreach (Enemy e in em.listCurrEnemies.Where(e => e.isInGameArea).Take(2).ToList())
+        {
+            e.onPathNum = new[] { em.listChallengePath1, em.listChallengePath2, em.listChallengePath3 }[e.challengePathNum].Count;
+        }
+        TestGame.Run(0.05f);
+        Assert.True(ui.challengeMapDefeatPanel.activeSelf);
         int kills = EnemyManager.Instance.challengeKills, orbs = 0;
         for (int i = 1; i <= kills; i++) { orbs += 1 + i / 50; }
         Assert.True(kills > 0);

@@ -309,6 +309,7 @@ public class ShopJobsTests
         TestGame.Run(1f);
         Assert.False(rewards.gameObject.activeSelf);
         Assert.Equal(0, rewards.cellsParent.childCount);
+        Assert.Empty(rewards.listCells);
 
         // The time check now shows the tournament over: the button no longer offers a claim.
         Assert.Equal(4, GameManager.Instance.tournStatus);
