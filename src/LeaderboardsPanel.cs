@@ -58,6 +58,7 @@ public class LeaderboardsPanel : MonoBehaviour {
 	List<int> listOrcHordeVal = new List<int>();
 
 	bool loadedHighestWave, loadedTotalWaves, loadedEnemiesKilled, loadedChallengeMap, loadedEpicBoss, loadedOrcHorde;
+	bool hasLoadFailed;
 	bool inTop25HighestWave, inTop25TotalWaves, inTop25EnemiesKilled, inTop25ChallengeMap, inTop25EpicBoss, inTop25OrcHorde;
 
 	/// <summary>
@@ -133,8 +134,12 @@ public class LeaderboardsPanel : MonoBehaviour {
 			updateLeaderboards();
 		} else if (!(loadedHighestWave && loadedTotalWaves && loadedEnemiesKilled && loadedChallengeMap && loadedEpicBoss && loadedOrcHorde)) {
 			// The fetch is still running, so the loading panel stays up until Update draws the six
-			// boards.
-			loadingPanel.SetActive(true);
+			// boards. After a failed request the not-connected panel shows instead.
+			if (hasLoadFailed) {
+				notConnectedPanel.SetActive(true);
+			} else {
+				loadingPanel.SetActive(true);
+			}
 		} else {
 			// Every cell is blanked and both highlights hidden first, so no row or highlight of the
 			// board shown before stays.
@@ -197,6 +202,7 @@ public class LeaderboardsPanel : MonoBehaviour {
 		loadedChallengeMap = false;
 		loadedEpicBoss = false;
 		loadedOrcHorde = false;
+		hasLoadFailed = false;
 
 		inTop25HighestWave = false;
 		inTop25TotalWaves = false;
@@ -747,13 +753,13 @@ public class LeaderboardsPanel : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// A failed request shows the not-connected panel instead of the loading panel. The timer is
-	/// set so that the next opening or tab click fetches again.
+	/// A failed request shows the not-connected panel instead of the loading panel, until the
+	/// one-minute timer lets an opening or tab click fetch again.
 	/// </summary>
 	void loadFailed() {
+		hasLoadFailed = true;
 		loadingPanel.SetActive(false);
 		notConnectedPanel.SetActive(true);
-		UIManager.Instance.updateLeaderboardTimer = 60f;
 	}
 
 	/// <summary>

@@ -308,6 +308,11 @@ public class TournamentPanel : MonoBehaviour
         {
             updateLeaderboards();
         }
+        else if (!isLoaded)
+        {
+            // The fetch is still running, so the loading panel stays up until Update draws it.
+            rankLoadingPanel.SetActive(true);
+        }
         else //was less than 30 secs ago, so just copy to be quick
         {
             // Each cached row goes into the cell at the same index, so listCells must hold at

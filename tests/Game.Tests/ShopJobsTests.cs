@@ -145,6 +145,8 @@ public class ShopJobsTests
         addRivals("Tourn B8", "Other bracket", 9900000);
         setOwnStatistic("Tourn B9", 2500000);
 
+        // Opened again while the board is still loading, the panel waits for it.
+        UIManager.Instance.clickedTournButton();
         TournamentPanel panel = openTournament();
         Assert.Equal("Highest Wave", panel.tournTypeText.text);
         string[] names = panel.listCells.Take(4).Select(c => c.nameText.text).ToArray();
@@ -482,34 +484,37 @@ public class ShopJobsTests
     }
 
     [Fact]
-    public void LeaderboardsPanelShowsNotConnectedWhenARequestFailsAndFetchesAgainOnTheNextTab()
+    public void LeaderboardsPanelShowsNotConnectedWhenARequestFailsUntilTheNextFetch()
     {
         TestGame.StartPlaying();
         GameManager.Instance.checkTimes();
         TestGame.Run(1f);
-        string store = System.IO.File.ReadAllText(PlayFab.PlayFabStore.FilePath);
+        string path = PlayFab.PlayFabStore.FilePath, store = System.IO.File.ReadAllText(path);
         UIManager ui = UIManager.Instance;
         LeaderboardsPanel panel = ui.mainMenuPanels[4].GetComponent<LeaderboardsPanel>();
 
-        // The six first requests fail.
+        // The six first requests fail; a tab click within the minute still says so.
         ui.openMainMenu();
         ui.clickedMenuHeaderButton(ui.mainMenuButtons[4]);
-        System.IO.File.WriteAllText(PlayFab.PlayFabStore.FilePath, "down");
+        System.IO.File.WriteAllText(path, "down");
         Engine.Frame();
+        System.IO.File.WriteAllText(path, store);
+        panel.clickedButton(1);
         Assert.True(panel.notConnectedPanel.activeSelf);
         Assert.False(panel.loadingPanel.activeSelf);
 
-        // The first requests answer and the follow-up requests fail.
-        System.IO.File.WriteAllText(PlayFab.PlayFabStore.FilePath, store);
+        // A minute on, the tab fetches again: the first requests answer and the follow-ups fail.
+        TestGame.Run(60f);
         panel.clickedButton(1);
         Assert.True(panel.loadingPanel.activeSelf);
         Engine.Frame();
-        System.IO.File.WriteAllText(PlayFab.PlayFabStore.FilePath, "down");
+        System.IO.File.WriteAllText(path, "down");
         Engine.Frame();
+        System.IO.File.WriteAllText(path, store);
         Assert.True(panel.notConnectedPanel.activeSelf);
         Assert.False(panel.loadingPanel.activeSelf);
 
-        System.IO.File.WriteAllText(PlayFab.PlayFabStore.FilePath, store);
+        TestGame.Run(60f);
         panel.clickedButton(0);
         TestGame.RunUntil(() => panel.leaderboardsPanel.activeSelf, 2f);
         Assert.Equal("Player", panel.listCells[0].nameText.text);
