@@ -805,6 +805,8 @@ public class UIManager : MonoBehaviour
             EnemyManager.Instance.listCurrEnemies.Remove(thisEnemy);
             Destroy(thisEnemyObject);
         }
+        // A bounty boss on the field went with the rest, so the bounty can be spawned again.
+        GameManager.Instance.bountyIsSpawned = false;
 
         bossRushActive = 0;
         // The boss-rush target is worked out before onWaveNum resets to 1, since it depends on the
@@ -2487,6 +2489,8 @@ public class UIManager : MonoBehaviour
             EnemyManager.Instance.listCurrEnemies.Remove(thisEnemy);
             Destroy(thisEnemyObject);
         }
+        // A bounty boss on the field went with the rest, so the bounty can be spawned again.
+        GameManager.Instance.bountyIsSpawned = false;
 
         // calculate enemy hp
         int wave = (int)(GameManager.Instance.statHighestWave / 2f);
@@ -3069,6 +3073,7 @@ public class UIManager : MonoBehaviour
                 break;
 
             case 10:
+                tut9Panel.SetActive(false);
                 tutBg.SetActive(false);
 
                 // Saved right away so a restart does not replay the tutorial.

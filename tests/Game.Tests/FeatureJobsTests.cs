@@ -423,6 +423,13 @@ public class FeatureJobsTests
 
         ui.clickedBountyButton();
         Assert.True(ui.bountyReadyToPlaySpawnsRemNo.activeSelf && ui.bountyReadyToPlaySpawnCover.activeSelf);
+        Assert.True(gm.bountyIsSpawned);
+
+        // The challenge map clears the field, the boss with it, and the bounty is no longer out.
+        ui.clickedOpenChallengeMapPanel();
+        ui.clickedPlayChallengeMap();
+        TestGame.RunUntil(() => ui.isPlayingChallengeMap, 6f);
+        Assert.False(gm.bountyIsSpawned);
 
         // Below wave 500 the panel says so.
         gm.statHighestWave = 499;

@@ -532,7 +532,7 @@ public class PlayJobsTests
         Assert.True(ui.tut9Panel.activeSelf);
         ui.tutContinueButton();
         Assert.Equal(99, data.onTutNum);
-        Assert.False(ui.tutBg.activeSelf);
+        Assert.False(ui.tutBg.activeSelf || ui.tut9Panel.activeSelf);
         Assert.True(ui.bossRushImage.gameObject.activeSelf);
         TestGame.Run(1f);
         Assert.NotNull((string)TestGame.Store()["Accounts"][0]["UserData"]["UserData"]["Value"]);
