@@ -132,7 +132,7 @@ public class LeaderboardsPanel : MonoBehaviour {
 		// passed since the last fetch, so the servers are asked at most once a minute.
 		if (UIManager.Instance.updateLeaderboardTimer >= 60f) {
 			updateLeaderboards();
-		} else if (!(loadedHighestWave && loadedTotalWaves && loadedEnemiesKilled && loadedChallengeMap && loadedEpicBoss && loadedOrcHorde)) {
+		} else if (!boardsLoaded()) {
 			// The fetch is still running, so the loading panel stays up until Update draws the six
 			// boards. After a failed request the not-connected panel shows instead.
 			if (hasLoadFailed) {
@@ -752,6 +752,10 @@ public class LeaderboardsPanel : MonoBehaviour {
 
 	}
 
+	bool boardsLoaded() {
+		return loadedHighestWave && loadedTotalWaves && loadedEnemiesKilled && loadedChallengeMap && loadedEpicBoss && loadedOrcHorde;
+	}
+
 	/// <summary>
 	/// A failed request shows the not-connected panel instead of the loading panel, until the
 	/// one-minute timer lets an opening or tab click fetch again.
@@ -793,7 +797,7 @@ public class LeaderboardsPanel : MonoBehaviour {
 	/// This polls every frame until the six boards have loaded.
 	/// </summary>
 	void Update () {
-		if (loadedHighestWave && loadedTotalWaves && loadedEnemiesKilled && loadedChallengeMap && loadedEpicBoss && loadedOrcHorde) {
+		if (boardsLoaded()) {
 			// The loading panel is active only between the start of a fetch and the redraw.
 			// Checking it makes the redraw happen once per fetch instead of every frame.
 			if (loadingPanel.activeSelf) {

@@ -121,6 +121,15 @@ public class ShopJobsTests
         ("bounty keys 3", k => k.buyBountyKeys3(), "ihtd.bountykeys3"),
     };
 
+    /// <summary>Opens the main menu on its leaderboards tab.</summary>
+    static LeaderboardsPanel openLeaderboards()
+    {
+        UIManager ui = UIManager.Instance;
+        ui.openMainMenu();
+        ui.clickedMenuHeaderButton(ui.mainMenuButtons[4]);
+        return ui.mainMenuPanels[4].GetComponent<LeaderboardsPanel>();
+    }
+
     /// <summary>Clicks the tournament button and waits until the rankings are drawn.</summary>
     static TournamentPanel openTournament()
     {
@@ -392,12 +401,10 @@ public class ShopJobsTests
         joined(day, 9, 3);
         setOwnStatistic("Tourn B9", 500);
         UIManager.Instance.updateTournLeaderboardTimer = 30f;
-        string store = System.IO.File.ReadAllText(PlayFab.PlayFabStore.FilePath);
         UIManager.Instance.clickedTournButton();
         Engine.Frame();
-        System.IO.File.WriteAllText(PlayFab.PlayFabStore.FilePath, "down");
+        TestGame.ServerDownForAFrame();
         TestGame.RunUntil(() => tournPanel.rankLeaderboardsPanel.activeSelf, 2f);
-        System.IO.File.WriteAllText(PlayFab.PlayFabStore.FilePath, store);
         Assert.Equal("Rival 39", tournPanel.listCells[0].nameText.text);
         tournPanel.clickedClaimButton();
         TournRewardsPanel last = tournPanel.tournRewardsPanel;
@@ -420,10 +427,7 @@ public class ShopJobsTests
             setOwnStatistic(boards[b], 100 + b);
         }
 
-        UIManager ui = UIManager.Instance;
-        ui.openMainMenu();
-        ui.clickedMenuHeaderButton(ui.mainMenuButtons[4]);
-        LeaderboardsPanel panel = ui.mainMenuPanels[4].GetComponent<LeaderboardsPanel>();
+        LeaderboardsPanel panel = openLeaderboards();
         TestGame.RunUntil(() => panel.leaderboardsPanel.activeSelf, 2f);
         Assert.False(panel.loadingPanel.activeSelf);
         DateTime now = GameManager.Instance.currTime;
@@ -449,10 +453,7 @@ public class ShopJobsTests
         System.IO.File.WriteAllText(PlayFab.PlayFabStore.FilePath, "down");
         GameManager.Instance.checkTimes();
         TestGame.Run(1f);
-        UIManager ui = UIManager.Instance;
-        ui.openMainMenu();
-        ui.clickedMenuHeaderButton(ui.mainMenuButtons[4]);
-        LeaderboardsPanel panel = ui.mainMenuPanels[4].GetComponent<LeaderboardsPanel>();
+        LeaderboardsPanel panel = openLeaderboards();
         Assert.True(panel.notConnectedPanel.activeSelf);
         Assert.False(panel.leaderboardsPanel.activeSelf || panel.loadingPanel.activeSelf);
     }
@@ -467,10 +468,7 @@ public class ShopJobsTests
         setOwnStatistic("Highest Wave", 50);
         setOwnStatistic("Total Waves", 7);
 
-        UIManager ui = UIManager.Instance;
-        ui.openMainMenu();
-        ui.clickedMenuHeaderButton(ui.mainMenuButtons[4]);
-        LeaderboardsPanel panel = ui.mainMenuPanels[4].GetComponent<LeaderboardsPanel>();
+        LeaderboardsPanel panel = openLeaderboards();
         panel.clickedButton(1);
         Assert.True(panel.loadingPanel.activeSelf);
         TestGame.RunUntil(() => panel.leaderboardsPanel.activeSelf, 2f);
@@ -489,16 +487,10 @@ public class ShopJobsTests
         TestGame.StartPlaying();
         GameManager.Instance.checkTimes();
         TestGame.Run(1f);
-        string path = PlayFab.PlayFabStore.FilePath, store = System.IO.File.ReadAllText(path);
-        UIManager ui = UIManager.Instance;
-        LeaderboardsPanel panel = ui.mainMenuPanels[4].GetComponent<LeaderboardsPanel>();
 
         // The six first requests fail; a tab click within the minute still says so.
-        ui.openMainMenu();
-        ui.clickedMenuHeaderButton(ui.mainMenuButtons[4]);
-        System.IO.File.WriteAllText(path, "down");
-        Engine.Frame();
-        System.IO.File.WriteAllText(path, store);
+        LeaderboardsPanel panel = openLeaderboards();
+        TestGame.ServerDownForAFrame();
         panel.clickedButton(1);
         Assert.True(panel.notConnectedPanel.activeSelf);
         Assert.False(panel.loadingPanel.activeSelf);
@@ -508,9 +500,7 @@ public class ShopJobsTests
         panel.clickedButton(1);
         Assert.True(panel.loadingPanel.activeSelf);
         Engine.Frame();
-        System.IO.File.WriteAllText(path, "down");
-        Engine.Frame();
-        System.IO.File.WriteAllText(path, store);
+        TestGame.ServerDownForAFrame();
         Assert.True(panel.notConnectedPanel.activeSelf);
         Assert.False(panel.loadingPanel.activeSelf);
 

@@ -126,6 +126,15 @@ public static class TestGame
         File.WriteAllText(PlayFab.PlayFabStore.FilePath, store.ToJsonString());
     }
 
+    /// <summary>Plays one frame with the server store unreadable, so the calls answered in it fail.</summary>
+    public static void ServerDownForAFrame()
+    {
+        string store = File.ReadAllText(PlayFab.PlayFabStore.FilePath);
+        File.WriteAllText(PlayFab.PlayFabStore.FilePath, "down");
+        Engine.Frame();
+        File.WriteAllText(PlayFab.PlayFabStore.FilePath, store);
+    }
+
     /// <summary>Plays frames until the condition holds; fails after the given seconds of game time.</summary>
     public static void RunUntil(Func<bool> condition, float seconds = 120f)
     {
