@@ -636,7 +636,7 @@ public class UIManager : MonoBehaviour
             // showing an ad.
             if (Advertisement.IsReady("rewardedVideo") && !GameManager.Instance.iapSkipAds)
             {
-                var options = new ShowOptions { resultCallback = HandleShowResult2 };
+                var options = new ShowOptions { resultCallback = HandleTimeWarpAdResult };
                 Advertisement.Show("rewardedVideo", options);
             }
             else
@@ -649,7 +649,7 @@ public class UIManager : MonoBehaviour
             // On WebGL the continue costs gems instead of an ad. It is 4 gems per 10 waves sent
             // back, with a floor of 4. Wave 95 gives 47 waves back, 4 groups of ten and 16 gems.
             // Wave 10 gives 5 back, 0 groups and the 4-gem floor.
-            int wavesBack = (int)(GameManager.Instance.onWaveNum / 2);
+            int wavesBack = GameManager.Instance.onWaveNum / 2;
             int gemCost = wavesBack / 10 * 4;
 
             if (gemCost < 4)
@@ -665,9 +665,9 @@ public class UIManager : MonoBehaviour
 
     /// <summary>
     /// Called by Unity Ads when the time-warp video closes. Every ShowResult value leads to the
-    /// continue, as the existing comment notes.
+    /// continue.
     /// </summary>
-    void HandleShowResult2(ShowResult result)
+    void HandleTimeWarpAdResult(ShowResult result)
     {
         // Video was closed... regardless of result, just apply reward
         Dictionary<string, string> eventValues = new Dictionary<string, string>();
@@ -723,9 +723,8 @@ public class UIManager : MonoBehaviour
         int final = (int)(wave * mult);
         // Both final and mod are non-negative for a non-negative wave, so this always rounds down.
         int mod = final % 5;
-        int returnVal = final - mod;
 
-        return returnVal;
+        return final - mod;
     }
 
     public void doContinue()
@@ -736,7 +735,7 @@ public class UIManager : MonoBehaviour
         GameManager.Instance.maxBossRushWave = getMaxBossRushWave();
 
         // send back
-        int fiftyPercent = (int)((float)GameManager.Instance.onWaveNum / 2f);
+        int fiftyPercent = (int)(GameManager.Instance.onWaveNum / 2f);
         int sendBack = GameManager.Instance.onWaveNum - fiftyPercent;
 
         // remove all enemies from field
@@ -2027,8 +2026,8 @@ public class UIManager : MonoBehaviour
 
         // dailyPlayNextTime is the next midnight after the last collect, stored with
         // DateTime.ToString and read back with Convert.ToDateTime. Both use the current culture.
-        DateTime cachedTime = Convert.ToDateTime(GameManager.Instance.dailyPlayNextTime);
-        TimeSpan span = GameManager.Instance.currTime - cachedTime;
+        DateTime nextUnlockTime = Convert.ToDateTime(GameManager.Instance.dailyPlayNextTime);
+        TimeSpan span = GameManager.Instance.currTime - nextUnlockTime;
 
         // The streak resets to 1 only once a full day has passed since the unlock time, i.e. the
         // player skipped at least one whole day. Opening it on the unlock day keeps the streak.
@@ -2146,20 +2145,20 @@ public class UIManager : MonoBehaviour
             // For days before Wednesday the target is that week's Wednesday. From Wednesday on it
             // is the next Sunday (7 - DayOfWeek). On Saturday that is 1 day ahead. The countdown
             // runs to midnight at the start of the target day.
-            int daysUntilSunday = 0;
+            int daysUntilTarget = 0;
 
             if ((int)GameManager.Instance.currTime.DayOfWeek < (int)DayOfWeek.Wednesday)
             {
                 // early in the week: days left until Wednesday
-                daysUntilSunday = ((int)DayOfWeek.Wednesday) - ((int)GameManager.Instance.currTime.DayOfWeek);
+                daysUntilTarget = ((int)DayOfWeek.Wednesday) - ((int)GameManager.Instance.currTime.DayOfWeek);
             }
             else if ((int)GameManager.Instance.currTime.DayOfWeek < 7)
             {
                 // late in the week: days left until the next Sunday
-                daysUntilSunday = 7 - ((int)GameManager.Instance.currTime.DayOfWeek);
+                daysUntilTarget = 7 - ((int)GameManager.Instance.currTime.DayOfWeek);
             }
 
-            DateTime futureDateSimple = GameManager.Instance.currTime.AddDays(daysUntilSunday).Date;
+            DateTime futureDateSimple = GameManager.Instance.currTime.AddDays(daysUntilTarget).Date;
             // Truncated to whole seconds so the d h m display does not round up.
             TimeSpan diff = TimeSpan.FromSeconds((int)(futureDateSimple - GameManager.Instance.currTime).TotalSeconds);
 
@@ -2373,11 +2372,11 @@ public class UIManager : MonoBehaviour
                 // Same culture-dependent string round trip as the daily reward.
                 // challengeMapNextDate must hold a valid date once the player is connected and
                 // past wave 80.
-                DateTime cachedTime = Convert.ToDateTime(GameManager.Instance.challengeMapNextDate);
+                DateTime nextPlayDate = Convert.ToDateTime(GameManager.Instance.challengeMapNextDate);
 
                 // Compares calendar dates only, so the map unlocks at midnight of the date stored
                 // at the last play.
-                if (GameManager.Instance.currTime.Date >= cachedTime.Date)
+                if (GameManager.Instance.currTime.Date >= nextPlayDate.Date)
                 {
                     challengeMapPlayButton.enabled = true;
                     challengeMapPlayButtonText.text = "Play!";
@@ -2517,56 +2516,56 @@ public class UIManager : MonoBehaviour
             // thresholds with bigger steps.
             if (i >= 2000)
             {
-                int dp = (i - 2000);
-                level8 = 2 + (2 * (int)(dp / 200f));
+                int wavesPast = (i - 2000);
+                level8 = 2 + (2 * (int)(wavesPast / 200f));
             }
 
             int level9 = 1;
 
             if (i >= 3500)
             {
-                int dp = (i - 3500);
-                level9 = 3 + (3 * (int)(dp / 150f));
+                int wavesPast = (i - 3500);
+                level9 = 3 + (3 * (int)(wavesPast / 150f));
             }
 
             int level10 = 1;
 
             if (i >= 5000)
             {
-                int dp = (i - 5000);
-                level10 = 4 + (4 * (int)(dp / 100f));
+                int wavesPast = (i - 5000);
+                level10 = 4 + (4 * (int)(wavesPast / 100f));
             }
 
             int level11 = 1;
 
             if (i >= 10000)
             {
-                int dp = (i - 10000);
-                level11 = 5 + (5 * (int)(dp / 100f));
+                int wavesPast = (i - 10000);
+                level11 = 5 + (5 * (int)(wavesPast / 100f));
             }
 
             int level12 = 1;
 
             if (i >= 12500)
             {
-                int dp = (i - 12500);
-                level12 = 6 + (6 * (int)(dp / 100f));
+                int wavesPast = (i - 12500);
+                level12 = 6 + (6 * (int)(wavesPast / 100f));
             }
 
             int level13 = 1;
 
             if (i >= 15000)
             {
-                int dp = (i - 15000);
-                level13 = 7 + (7 * (int)(dp / 100f));
+                int wavesPast = (i - 15000);
+                level13 = 7 + (7 * (int)(wavesPast / 100f));
             }
 
             int level14 = 1;
 
             if (i >= 17500)
             {
-                int dp = (i - 17500);
-                level14 = 10 + (10 * (int)(dp / 100f));
+                int wavesPast = (i - 17500);
+                level14 = 10 + (10 * (int)(wavesPast / 100f));
             }
 
             // The product is done in float before it becomes a double. At very high waves it can
@@ -2887,8 +2886,8 @@ public class UIManager : MonoBehaviour
             orcHordePlayButton.enabled = false;
             orcHordePlayButtonText.color = colorGreyDark;
 
-            TimeSpan time2 = TimeSpan.FromSeconds(GameManager.Instance.orcHordeNextTime);
-            orcHordePlayButtonText.text = "Wait... " + string.Format("{0:D1}m {1:D1}s", time2.Minutes, time2.Seconds);
+            TimeSpan cooldownLeft = TimeSpan.FromSeconds(GameManager.Instance.orcHordeNextTime);
+            orcHordePlayButtonText.text = "Wait... " + string.Format("{0:D1}m {1:D1}s", cooldownLeft.Minutes, cooldownLeft.Seconds);
         }
     }
 
