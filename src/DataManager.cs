@@ -101,7 +101,7 @@ public class DataManager : MonoBehaviour
 
         Application.targetFrameRate = 30;
         // Keeps the device screen on while the game runs idle.
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
         lastReconnectAttempt = 30; //keeping this consistent - just without needing the timer
     }

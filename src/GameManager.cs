@@ -517,13 +517,13 @@ public double bountyCurrHp;
 		if (onWaveNum > statHighestWave)
 		{
 			statHighestWave = onWaveNum;
-			bool usedEpicBossHp = false;
+			bool epicBossAtFullHp = false;
 			if (epicBossHp == calcEpicBossMaxHp())
 			{
-				usedEpicBossHp = true;
+				epicBossAtFullHp = true;
 			}
 			baseHpAtHighestWave = baseEnemyHp;
-			if (usedEpicBossHp)
+			if (epicBossAtFullHp)
 			{
 				epicBossHp = calcEpicBossMaxHp();
 			}
@@ -571,77 +571,77 @@ public double bountyCurrHp;
 		}
 		//check for new artifacts
 		UIManager.Instance.checkForNewArtifact();
-		int waveMaxNum = 1; //many waves to do (1 waves only for normal game mode)
+		int wavesToAdvance = 1; //many waves to do (1 waves only for normal game mode)
 		//boss rush
 		if (UIManager.Instance.bossRushActive > 0)
 		{
-			waveMaxNum = UIManager.Instance.bossRushActive - (onWaveNum % UIManager.Instance.bossRushActive);
+			wavesToAdvance = UIManager.Instance.bossRushActive - (onWaveNum % UIManager.Instance.bossRushActive);
 		}
-		for (int i = 0; i < waveMaxNum; i++)
+		for (int i = 0; i < wavesToAdvance; i++)
 		{
 			onWaveNum++;
 			int multiplyBase = (onWaveNum / 20);
 			//wave 20
-			int add1 = 1;
+			int factor1 = 1;
 			//wave 50
 			//x2 starting from 50
-			int add2 = 1 + (onWaveNum / 50) * 1;
+			int factor2 = 1 + (onWaveNum / 50) * 1;
 			//wave 120 
-			int add3 = 1 + (onWaveNum / 120) * 1;
-			int add4 = 1 + (onWaveNum / 250) * 2;
-			int add5 = 1 + (onWaveNum / 400) * 2;
-			int add6 = 1 + (onWaveNum / 750) * 3;
-			int add7 = 1 + (onWaveNum / 1000) * 3;
+			int factor3 = 1 + (onWaveNum / 120) * 1;
+			int factor4 = 1 + (onWaveNum / 250) * 2;
+			int factor5 = 1 + (onWaveNum / 400) * 2;
+			int factor6 = 1 + (onWaveNum / 750) * 3;
+			int factor7 = 1 + (onWaveNum / 1000) * 3;
 			//after wave 2000
-			int add8 = 1;
+			int factor8 = 1;
 			if (onWaveNum >= 2000)
 			{
-				int onWave = onWaveNum - 2000;
-				add8 = 2 + ((onWave / 200) * 2);
+				int wavesPast = onWaveNum - 2000;
+				factor8 = 2 + ((wavesPast / 200) * 2);
 			}
 			//after wave 3500
-			int add9 = 1;
+			int factor9 = 1;
 			if (onWaveNum >= 3500)
 			{
-				int onWave = onWaveNum - 3500;
-				add9 = 3 + ((onWave / 150) * 3);
+				int wavesPast = onWaveNum - 3500;
+				factor9 = 3 + ((wavesPast / 150) * 3);
 			}
 			//after wave 5000
-			int add10 = 1;
+			int factor10 = 1;
 			if (onWaveNum >= 5000)
 			{
-				int onWave = onWaveNum - 5000;
-				add10 = 4 + ((onWave / 100) * 4);
+				int wavesPast = onWaveNum - 5000;
+				factor10 = 4 + ((wavesPast / 100) * 4);
 			}
 			//after wave 10000
-			int add11 = 1;
+			int factor11 = 1;
 			if (onWaveNum >= 10000)
 			{
-				int onWave = onWaveNum - 10000;
-				add11 = 5 + ((onWave / 100) * 5);
+				int wavesPast = onWaveNum - 10000;
+				factor11 = 5 + ((wavesPast / 100) * 5);
 			}
 			//after wave 12500
-			int add12 = 1;
+			int factor12 = 1;
 			if (onWaveNum >= 12500)
 			{
-				int onWave = onWaveNum - 12500;
-				add12 = 6 + ((onWave / 100) * 6);
+				int wavesPast = onWaveNum - 12500;
+				factor12 = 6 + ((wavesPast / 100) * 6);
 			}
 			//after wave 15000
-			int add13 = 1;
+			int factor13 = 1;
 			if (onWaveNum >= 15000)
 			{
-				int onWave = onWaveNum - 15000;
-				add13 = 7 + ((onWave / 100) * 7);
+				int wavesPast = onWaveNum - 15000;
+				factor13 = 7 + ((wavesPast / 100) * 7);
 			}
 			//after wave 17500
-			int add14 = 1;
+			int factor14 = 1;
 			if (onWaveNum >= 17500)
 			{
-				int onWave = onWaveNum - 17500;
-				add14 = 10 + ((onWave / 100) * 10);
+				int wavesPast = onWaveNum - 17500;
+				factor14 = 10 + ((wavesPast / 100) * 10);
 			}
-			double newEnemyHp = (2f + ((float)multiplyBase * add1 * add2 * add3 * add4 * add5 * add6 * add7 * add8 * add9 * add10 * add11 * add12 * add13 * add14)) * onWaveNum;
+			double newEnemyHp = (2f + ((float)multiplyBase * factor1 * factor2 * factor3 * factor4 * factor5 * factor6 * factor7 * factor8 * factor9 * factor10 * factor11 * factor12 * factor13 * factor14)) * onWaveNum;
 			newEnemyHp = Math.Round(newEnemyHp, 0);
 			baseEnemyHp += newEnemyHp;
 		}
@@ -1244,66 +1244,66 @@ public double bountyCurrHp;
 		{
 			int multiplyBase = (i / 20);
 			//wave 20
-			int add1 = 1;
+			int factor1 = 1;
 			//wave 50
 			//x2 starting from 50
-			int add2 = 1 + (i / 50) * 1;
+			int factor2 = 1 + (i / 50) * 1;
 			//wave 120 
-			int add3 = 1 + (i / 120) * 1;
-			int add4 = 1 + (i / 250) * 2;
-			int add5 = 1 + (i / 400) * 2;
-			int add6 = 1 + (i / 750) * 3;
-			int add7 = 1 + (i / 1000) * 3;
+			int factor3 = 1 + (i / 120) * 1;
+			int factor4 = 1 + (i / 250) * 2;
+			int factor5 = 1 + (i / 400) * 2;
+			int factor6 = 1 + (i / 750) * 3;
+			int factor7 = 1 + (i / 1000) * 3;
 			//after wave 2000
-			int add8 = 1;
+			int factor8 = 1;
 			if (i >= 2000)
 			{
-				int onWave = i - 2000;
-				add8 = 2 + ((onWave / 200) * 2);
+				int wavesPast = i - 2000;
+				factor8 = 2 + ((wavesPast / 200) * 2);
 			}
 			//after wave 3500
-			int add9 = 1;
+			int factor9 = 1;
 			if (i >= 3500)
 			{
-				int onWave = i - 3500;
-				add9 = 3 + ((onWave / 150) * 3);
+				int wavesPast = i - 3500;
+				factor9 = 3 + ((wavesPast / 150) * 3);
 			}
 			//after wave 5000
-			int add10 = 1;
+			int factor10 = 1;
 			if (i >= 5000)
 			{
-				int onWave = i - 5000;
-				add10 = 4 + ((onWave / 100) * 4);
+				int wavesPast = i - 5000;
+				factor10 = 4 + ((wavesPast / 100) * 4);
 			}
 			//after wave 10000
-			int add11 = 1;
+			int factor11 = 1;
 			if (i >= 10000)
 			{
-				int onWave = i - 10000;
-				add11 = 5 + ((onWave / 100) * 5);
+				int wavesPast = i - 10000;
+				factor11 = 5 + ((wavesPast / 100) * 5);
 			}
 			//after wave 12500
-			int add12 = 1;
+			int factor12 = 1;
 			if (i >= 12500)
 			{
-				int onWave = i - 12500;
-				add12 = 6 + ((onWave / 100) * 6);
+				int wavesPast = i - 12500;
+				factor12 = 6 + ((wavesPast / 100) * 6);
 			}
 			//after wave 15000
-			int add13 = 1;
+			int factor13 = 1;
 			if (i >= 15000)
 			{
-				int onWave = i - 15000;
-				add13 = 7 + ((onWave / 100) * 7);
+				int wavesPast = i - 15000;
+				factor13 = 7 + ((wavesPast / 100) * 7);
 			}
 			//after wave 17500
-			int add14 = 1;
+			int factor14 = 1;
 			if (i >= 17500)
 			{
-				int onWave = i - 17500;
-				add14 = 10 + ((onWave / 100) * 10);
+				int wavesPast = i - 17500;
+				factor14 = 10 + ((wavesPast / 100) * 10);
 			}
-			double newEnemyHp = (2f + ((float)multiplyBase * add1 * add2 * add3 * add4 * add5 * add6 * add7 * add8 * add9 * add10 * add11 * add12 * add13 * add14)) * i;
+			double newEnemyHp = (2f + ((float)multiplyBase * factor1 * factor2 * factor3 * factor4 * factor5 * factor6 * factor7 * factor8 * factor9 * factor10 * factor11 * factor12 * factor13 * factor14)) * i;
 			newEnemyHp = Math.Round(newEnemyHp, 0);
 			newHp += newEnemyHp;
 		}
@@ -1551,7 +1551,7 @@ public double bountyCurrHp;
 						}
 					}
 					DateTime currDate = currTime;
-					DateTime tourneyOpen = Convert.ToDateTime(tournLastDate);
+					DateTime lastJoinDate = Convert.ToDateTime(tournLastDate);
 					DateTime tournDate = Convert.ToDateTime(tournOnDate);
 					DateTime bountyDate = Convert.ToDateTime(bountyLastDate);
 					if (statHighestWave >= 500)
@@ -1592,7 +1592,7 @@ public double bountyCurrHp;
 					}
 					if (currTime.DayOfWeek == DayOfWeek.Sunday || currTime.DayOfWeek == DayOfWeek.Wednesday)
 					{
-						if (tourneyOpen.Date < tournDate.Date && currDate.Date == tournDate)
+						if (lastJoinDate.Date < tournDate.Date && currDate.Date == tournDate)
 						{ //you havent claimed the reward, so show yellow and claim(on every wednesday and sunday)
 							UIManager.Instance.tournamentImage.color = UIManager.colorWhite;
 							UIManager.Instance.tournamentText.color = UIManager.colorYellow;
@@ -1602,7 +1602,7 @@ public double bountyCurrHp;
 							tournStatus = 1; //play
 							return;
 						}
-						else if (tourneyOpen.Date == tournDate.Date && currDate.Date == tournDate)
+						else if (lastJoinDate.Date == tournDate.Date && currDate.Date == tournDate)
 						{ //claimed today, so show on timer (1st day timer)
 							DateTime nextTournament = currTime.AddDays(1);
 							TimeSpan timeLeft = nextTournament.Date - currTime;
@@ -1628,7 +1628,7 @@ public double bountyCurrHp;
 					}
 					else
 					{
-						if (Instance.tournClaimedReward == false && tourneyOpen.Date == tournDate.Date)
+						if (Instance.tournClaimedReward == false && lastJoinDate.Date == tournDate.Date)
 						{ //claim reward, go yellow
 							UIManager.Instance.tournamentImage.color = UIManager.colorWhite;
 							UIManager.Instance.tournamentText.color = UIManager.colorYellow;
