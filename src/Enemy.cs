@@ -185,13 +185,13 @@ public class Enemy : MonoBehaviour
             {
                 baseMoveSpeed *= 1.10f;
 
-                int armyUnit = UnityEngine.Random.Range(0, 100);
-                if (armyUnit < 10)
+                int armorRoll = UnityEngine.Random.Range(0, 100);
+                if (armorRoll < 10)
                 {
                     armorType = 2;
                     armorHp = 5;
                 }
-                else if (armyUnit < 35)
+                else if (armorRoll < 35)
                 {
                     armorType = 1;
                     armorHp = 3;
@@ -212,8 +212,8 @@ public class Enemy : MonoBehaviour
             {
                 baseMoveSpeed *= 1.05f;
 
-                int armyUnit = UnityEngine.Random.Range(0, 100);
-                if (armyUnit < 15)
+                int armorRoll = UnityEngine.Random.Range(0, 100);
+                if (armorRoll < 15)
                 {
                     armorType = 1;
                     armorHp = 3;
@@ -431,31 +431,31 @@ public class Enemy : MonoBehaviour
 
     private float calcUseMoveSpeed()
     {
-        float tempCalc = baseMoveSpeed;
+        float moveSpeed = baseMoveSpeed;
 
         if(isFrosted)
         {
-            tempCalc *= (1.0f - frostedSlowAmt);
+            moveSpeed *= (1.0f - frostedSlowAmt);
         }
 
         if(isBleeding)
         {
-            tempCalc *= (1.0f - bleedingSlowAmt);
+            moveSpeed *= (1.0f - bleedingSlowAmt);
         }
 
         if(isLightninged)
         {
-            tempCalc *= (1.0f - lightningedSlowAmt);
+            moveSpeed *= (1.0f - lightningedSlowAmt);
         }
         
         // Stacked slows multiply and are floored at 0.33. For example, base 2.25 with 50% frost
         // and 50% lightning gives 0.5625; it would drop below the floor only under heavier
         // stacking.
-        if(tempCalc < 0.33f)
+        if(moveSpeed < 0.33f)
         {
-            tempCalc = 0.33f;
+            moveSpeed = 0.33f;
         }
-        return tempCalc;
+        return moveSpeed;
     }   
     
     public void useSpell(Tower _fromTower)
@@ -903,8 +903,8 @@ public class Enemy : MonoBehaviour
         //gg8 permanent dmg taken bonus mod
         if(isMiniBoss || isBoss || isEpicBoss || isBountyBoss)
         {
-            float goodGold8dmgMod = 1f + (GameManager.Instance.generalTree4 * 0.05f);
-            _dmg *= goodGold8dmgMod;
+            float bossDmgTakenMod = 1f + (GameManager.Instance.generalTree4 * 0.05f);
+            _dmg *= bossDmgTakenMod;
         }
 
         // Armor absorbs the whole hit while armorHp is above zero; each hit removes one armor
@@ -1765,7 +1765,7 @@ public class Enemy : MonoBehaviour
     {
         // Scaled by the game-speed setting, so all timers and movement run faster together; for
         // example, 2x halves a 4-second frost in real time.
-        float timeDelTime = Time.deltaTime * GameManager.Instance.settings2xSpeed;
+        float scaledDeltaTime = Time.deltaTime * GameManager.Instance.settings2xSpeed;
         if (UIManager.Instance.gameIsPaused) return;
 
         // While the defeat panel is up, all enemies freeze in place, because the body below never
@@ -1787,7 +1787,7 @@ public class Enemy : MonoBehaviour
             // and count as in the game area. Splash and spells skip them until then.
             if(waitToMoveTimer > 0)
             {
-                waitToMoveTimer -= timeDelTime;
+                waitToMoveTimer -= scaledDeltaTime;
                 if (waitToMoveTimer <= 0)
                 {
                     //start walking
@@ -1810,7 +1810,7 @@ public class Enemy : MonoBehaviour
             //skill test
             if(skillNum == 5)   //deep blue ebonark teleport
             {
-                skillTeleportTimer -= timeDelTime;
+                skillTeleportTimer -= scaledDeltaTime;
                 // A teleport moves to the current target waypoint, skipping the rest of the
                 // segment. It skips the last waypoint so the end-of-path check still happens by
                 // walking, and confusion postpones it. It always uses listUsePath, so it assumes a
@@ -1846,7 +1846,7 @@ public class Enemy : MonoBehaviour
 
             if (isFrosted)
             {
-                frostedTimer -= timeDelTime;
+                frostedTimer -= scaledDeltaTime;
                 if(frostedTimer <= 0)
                 {
                     isFrosted = false;
@@ -1858,14 +1858,14 @@ public class Enemy : MonoBehaviour
             // 0, dropping any overshoot.
             if (isBleeding)
             {
-                bleedingDmgTimer += timeDelTime;
+                bleedingDmgTimer += scaledDeltaTime;
                 if(bleedingDmgTimer >= 1.0f)
                 {
                     bleedingDmgTimer = 0f;
                     takeDamage(bleedingDmgAmt, false, bleedingDmgTower, false, true);
                 }
 
-                bleedingTimer -= timeDelTime;
+                bleedingTimer -= scaledDeltaTime;
                 if(bleedingTimer <= 0)
                 {
                     isBleeding = false;
@@ -1881,7 +1881,7 @@ public class Enemy : MonoBehaviour
 
             if(isStunned)
             {
-                stunnedTimer -= timeDelTime;
+                stunnedTimer -= scaledDeltaTime;
                 if(stunnedTimer <= 0)
                 {
                     isStunned = false;
@@ -1891,7 +1891,7 @@ public class Enemy : MonoBehaviour
 
             if(isLightninged)
             {
-                lightningedTimer -= timeDelTime;
+                lightningedTimer -= scaledDeltaTime;
                 if (lightningedTimer <= 0)
                 {
                     isLightninged = false;
@@ -1901,7 +1901,7 @@ public class Enemy : MonoBehaviour
 
             if(isConfused)
             {
-                confusedTimer -= timeDelTime;
+                confusedTimer -= scaledDeltaTime;
                 if(confusedTimer <= 0)
                 {
                     // Undo the step back taken in applyConfuse. If confusion already ended at the
@@ -1913,7 +1913,7 @@ public class Enemy : MonoBehaviour
 
             if(isFrozen)
             {
-                frozenTimer -= timeDelTime;
+                frozenTimer -= scaledDeltaTime;
                 if (frozenTimer <= 0)
                 {
                     isFrozen = false;
@@ -2020,7 +2020,7 @@ public class Enemy : MonoBehaviour
             }
 
             //move on X and Z
-            this.transform.position = Vector3.MoveTowards(this.transform.position, usePos, useMoveSpeed * timeDelTime);
+            this.transform.position = Vector3.MoveTowards(this.transform.position, usePos, useMoveSpeed * scaledDeltaTime);
             this.transform.localRotation = UtilityMethods.SmoothlyLook(this.transform, usePos);
 
             // Within 0.25 units counts as reaching the waypoint, because MoveTowards may stop a

@@ -216,16 +216,16 @@
             }
             
             // We cast both values to float because slider.value is a float type.
-            float calcHp = (float)thisEnemy.currHp / (float)thisEnemy.maxHp; 
+            float hpRatio = (float)thisEnemy.currHp / (float)thisEnemy.maxHp; 
             
             // Negative HP would push the slider below 0, so the ratio is clamped. It is not
             // clamped above 1 if currHp exceeds maxHp.
-            if (calcHp <= 0)
+            if (hpRatio <= 0)
             {
-                calcHp = 0;
+                hpRatio = 0;
             }
             
-            _slider.value = calcHp;
+            _slider.value = hpRatio;
             
             // Special offset for bounty boss, boss and mini bosses.
             if (thisEnemy.isBountyBoss)

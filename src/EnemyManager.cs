@@ -203,19 +203,19 @@
             // Defined by Aura of Protection.
             shieldChance -= (GameManager.Instance.auraLvl3 * 2);
             
-            bool alreadySpawnedMiniBoss = false;
+            bool alreadySpawnedSpecialEnemy = false;
             
             // The special enemy is inserted in addition to the normal enemy on that iteration, so
             // special waves have amountToSpawn + 1 enemies.
             for (int i = 0; i < amountToSpawn; i++)
             {
                 // Spawn special enemy once past the middle of the wave.
-                if (!alreadySpawnedMiniBoss)
+                if (!alreadySpawnedSpecialEnemy)
                 {
                     if (useWaveNum == 10) // Every 10th wave we spawn the new boss for the team.
                     {
                         // With 14 to spawn the special enemy appears at i = 8.
-                        // alreadySpawnedMiniBoss makes it happen only once per wave.
+                        // alreadySpawnedSpecialEnemy makes it happen only once per wave.
                         if (i > amountToSpawn / 2)
                         {
                             // Random.Range with int bounds excludes the upper bound, so any index
@@ -226,7 +226,7 @@
                             nextSpawnTime += getSpawnWaitTime();
                             newEnemy.shieldType = getShieldType();
                             listCurrEnemies.Add(newEnemy);
-                            alreadySpawnedMiniBoss = true;
+                            alreadySpawnedSpecialEnemy = true;
                             
                             // Show colored boss bar
                             if (UIManager.Instance.bossRushActive == 0)
@@ -240,13 +240,13 @@
                     {
                         if (i > amountToSpawn / 2)
                         {
-                            int randomBoss = Random.Range(0, listUseMiniBosses.Count); // We get random mini boss here to spawn.
-                            Enemy newEnemy = Instantiate(listUseMiniBosses[randomBoss], spawnPosition, Quaternion.identity);
+                            int randomMiniBoss = Random.Range(0, listUseMiniBosses.Count); // We get random mini boss here to spawn.
+                            Enemy newEnemy = Instantiate(listUseMiniBosses[randomMiniBoss], spawnPosition, Quaternion.identity);
                             newEnemy.waitToMoveTimer = nextSpawnTime;
                             nextSpawnTime += getSpawnWaitTime();
                             newEnemy.shieldType = getShieldType();
                             listCurrEnemies.Add(newEnemy);
-                            alreadySpawnedMiniBoss = true;
+                            alreadySpawnedSpecialEnemy = true;
                             
                             // Show colored miniboss bar
                             if (UIManager.Instance.bossRushActive == 0)
@@ -265,7 +265,7 @@
                             nextSpawnTime += getSpawnWaitTime();
                             newEnemy.shieldType = getShieldType();
                             listCurrEnemies.Add(newEnemy);
-                            alreadySpawnedMiniBoss = true;
+                            alreadySpawnedSpecialEnemy = true;
                         }
                     }
                 }
@@ -286,7 +286,7 @@
         /// <summary>
         /// Returns 0 (no shield) or 1..3. The int Random.Range upper bound 4 is exclusive.
         /// </summary>
-        public int getShieldType() // 1 - Light, 2 - Medium, 3 - Heavy.
+        public int getShieldType() // 1 - Melee, 2 - Range, 3 - Mage.
         {
             if (Random.Range(0, 100) < shieldChance)
             {
