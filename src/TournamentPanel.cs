@@ -549,8 +549,7 @@ public class TournamentPanel : MonoBehaviour
         {
             // For the "Highest Wave" type the stored value is divided by 100000 with integer
             // division before it is shown. For example, 4,250,000 shows as 42.
-            int _divideScore = _score / 100000;
-            _cell.scoreText.text = _divideScore.ToString("n0");
+            _cell.scoreText.text = (_score / 100000).ToString("n0");
         }
         else
         {
@@ -671,31 +670,31 @@ public class TournamentPanel : MonoBehaviour
 
         // Rows are 50 units apart, starting at 140 for the first payout tier. The value is written
         // into the y coordinate of the highlight.
-        float xbracket1 = 140;
-        float xbracket2 = 90;
-        float xbracket3 = 40;
-        float xbracket4 = -10;
-        float xbracket5 = -60;
-        float xbracket6 = -110;
-        float xbracket7 = -160;
-        float xbracket8 = -210;
-        float xbracket9 = -260;
+        float tierRowY1 = 140;
+        float tierRowY2 = 90;
+        float tierRowY3 = 40;
+        float tierRowY4 = -10;
+        float tierRowY5 = -60;
+        float tierRowY6 = -110;
+        float tierRowY7 = -160;
+        float tierRowY8 = -210;
+        float tierRowY9 = -260;
 
         // A tier outside 1 to 9 leaves the position at 0.
-        int wherebubble = getBracketPlacement(savedYourBracket);
-        float xnew = 0;
-        if (wherebubble == 1) { xnew = xbracket1; }
-        else if (wherebubble == 2) { xnew = xbracket2; }
-        else if (wherebubble == 3) { xnew = xbracket3; }
-        else if (wherebubble == 4) { xnew = xbracket4; }
-        else if (wherebubble == 5) { xnew = xbracket5; }
-        else if (wherebubble == 6) { xnew = xbracket6; }
-        else if (wherebubble == 7) { xnew = xbracket7; }
-        else if (wherebubble == 8) { xnew = xbracket8; }
-        else if (wherebubble == 9) { xnew = xbracket9; }
+        int payoutTier = getBracketPlacement(savedYourBracket);
+        float highlightY = 0;
+        if (payoutTier == 1) { highlightY = tierRowY1; }
+        else if (payoutTier == 2) { highlightY = tierRowY2; }
+        else if (payoutTier == 3) { highlightY = tierRowY3; }
+        else if (payoutTier == 4) { highlightY = tierRowY4; }
+        else if (payoutTier == 5) { highlightY = tierRowY5; }
+        else if (payoutTier == 6) { highlightY = tierRowY6; }
+        else if (payoutTier == 7) { highlightY = tierRowY7; }
+        else if (payoutTier == 8) { highlightY = tierRowY8; }
+        else if (payoutTier == 9) { highlightY = tierRowY9; }
 
         rewardsSelectedBg.SetActive(true);
-        rewardsSelectedBg.transform.localPosition = new Vector2(rewardsSelectedBg.transform.localPosition.x, xnew);
+        rewardsSelectedBg.transform.localPosition = new Vector2(rewardsSelectedBg.transform.localPosition.x, highlightY);
     }
 
     /// <summary>
@@ -957,15 +956,15 @@ public class TournamentPanel : MonoBehaviour
 
         // The payout tier comes from the saved place. The rewards panel receives the raw place for
         // display and the per-rarity counts for that tier.
-        int usePlace = getBracketPlacement(savedYourBracket);
+        int payoutTier = getBracketPlacement(savedYourBracket);
 
         tournRewardsPanel.bracketNum = savedYourBracket;
         tournRewardsPanel.placeNum = savedYourPos;
-        tournRewardsPanel.commonNum = getCommonReward(savedYourBracket, usePlace);
-        tournRewardsPanel.uncommonNum = getUncommonReward(savedYourBracket, usePlace);
-        tournRewardsPanel.rareNum = getRareReward(savedYourBracket, usePlace);
-        tournRewardsPanel.ultraNum = getUltraReward(savedYourBracket, usePlace);
-        tournRewardsPanel.legendaryNum = getLegendaryReward(savedYourBracket, usePlace);
+        tournRewardsPanel.commonNum = getCommonReward(savedYourBracket, payoutTier);
+        tournRewardsPanel.uncommonNum = getUncommonReward(savedYourBracket, payoutTier);
+        tournRewardsPanel.rareNum = getRareReward(savedYourBracket, payoutTier);
+        tournRewardsPanel.ultraNum = getUltraReward(savedYourBracket, payoutTier);
+        tournRewardsPanel.legendaryNum = getLegendaryReward(savedYourBracket, payoutTier);
 
         claimPanel.SetActive(true);
         UIManager.Instance.tournPanel.SetActive(false);
