@@ -202,7 +202,7 @@ public class NewTowersPanel : MonoBehaviour
 	{
 		List<Tower> useTowers = new List<Tower>();
 		Tower newTower = null;
-		bool doTierBonus;
+		bool doTierLevel;
 		bool doNewTower;
 		bool doCollection;
 		UnlockedCellNormal newCell;
@@ -273,8 +273,7 @@ public class NewTowersPanel : MonoBehaviour
 				}
 
 				// Every tier list must be non-empty, or the index below is out of range.
-				int rand2 = Random.Range(0, useTowers.Count);
-				newTower = useTowers[rand2];
+				newTower = useTowers[Random.Range(0, useTowers.Count)];
 
 				// Once 4 or more are unlocked, a duplicate is accepted. Below that, the loop
 				// repeats until it hits a locked hero.
@@ -354,8 +353,7 @@ public class NewTowersPanel : MonoBehaviour
 					useTowers = TowerManager.Instance.uncommonTowers;
 				}
 
-				int rand2 = Random.Range(0, useTowers.Count);
-				newTower = useTowers[rand2];
+				newTower = useTowers[Random.Range(0, useTowers.Count)];
 
 				if(numAlreadyUnlocked >= 3) 
 				{
@@ -426,8 +424,7 @@ public class NewTowersPanel : MonoBehaviour
 					useTowers = TowerManager.Instance.rareTowers;
 				}
 
-				int rand2 = Random.Range(0, useTowers.Count);
-				newTower = useTowers[rand2];
+				newTower = useTowers[Random.Range(0, useTowers.Count)];
 
 				if(numAlreadyUnlocked >= 3) 
 				{
@@ -498,8 +495,7 @@ public class NewTowersPanel : MonoBehaviour
 					useTowers = TowerManager.Instance.ultrarareTowers;
 				}
 
-				int rand2 = Random.Range(0, useTowers.Count);
-				newTower = useTowers[rand2];
+				newTower = useTowers[Random.Range(0, useTowers.Count)];
 
 				if(numAlreadyUnlocked >= 2) 
 				{
@@ -570,8 +566,7 @@ public class NewTowersPanel : MonoBehaviour
 					useTowers = TowerManager.Instance.legendaryTowers;
 				}
 
-				int rand2 = Random.Range(0, useTowers.Count);
-				newTower = useTowers[rand2];
+				newTower = useTowers[Random.Range(0, useTowers.Count)];
 
 				if(numAlreadyUnlocked >= 2) 
 				{
@@ -642,8 +637,7 @@ public class NewTowersPanel : MonoBehaviour
 					useTowers = TowerManager.Instance.mythicTowers;
 				}
 
-				int rand2 = Random.Range(0, useTowers.Count);
-				newTower = useTowers[rand2];
+				newTower = useTowers[Random.Range(0, useTowers.Count)];
 
 				if(numAlreadyUnlocked >= 1) 
 				{
@@ -718,7 +712,7 @@ public class NewTowersPanel : MonoBehaviour
 		}
 
 		//NOW GET TIER EXP
-		doTierBonus = false;
+		doTierLevel = false;
 		doNewTower = false;
 		doCollection = false;
 		// Tier experience per duplicate is 5 plus the bonuses. For example, with auraLvl10 of 2
@@ -738,7 +732,7 @@ public class NewTowersPanel : MonoBehaviour
 			// level 1 to 2 with nextTierAmt of 10 gives 10 + 10 = 20.
 			if(newTower.currTierAmt >= newTower.nextTierAmt)
 			{
-				doTierBonus = true;
+				doTierLevel = true;
 				newTower.tierLevel += 1;
 				newTower.lastTierAmt = newTower.nextTierAmt;
 				newTower.nextTierAmt += (5 * newTower.tierLevel);
@@ -767,7 +761,7 @@ public class NewTowersPanel : MonoBehaviour
 		}
 
 		//DO COLLECTION
-		if(doNewTower || doTierBonus)
+		if(doNewTower || doTierLevel)
 		{
 			// A collection counts when the gained hero's level equals the lowest level in its
 			// rarity list. That means every hero in that rarity is now at or above this level. 999
@@ -912,7 +906,7 @@ public class NewTowersPanel : MonoBehaviour
 		{
 			summaryTierExp += tierBonus;
 		}
-		if(doTierBonus)
+		if(doTierLevel)
 		{
 			summaryTierLevels++;
 		}
@@ -986,25 +980,25 @@ public class NewTowersPanel : MonoBehaviour
 			useYPos -= 80f;
 
 			//DO TIER LEVEL
-			if(doTierBonus)
+			if(doTierLevel)
 			{
 				// Tier and collection cells come from the first inactive pooled cell. When the
 				// pool is used up, the row is skipped without an error.
-				UnlockedCellTier newCell2 = null;
+				UnlockedCellTier tierCell = null;
 				for(int i = 0; i < listTierCells.Count; ++i)
 				{
 					if(!listTierCells[i].gameObject.activeSelf)
 					{
-						newCell2 = listTierCells[i];
+						tierCell = listTierCells[i];
 						break;
 					}
 
 				}
-				if(newCell2 != null)
+				if(tierCell != null)
 				{
-					newCell2.mainText.text = newTower.subClass.towerName + " reached <color=blue>Tier Level " + newTower.tierLevel + "</color>!";
-					newCell2.rectTransform.anchoredPosition = new Vector2(0, useYPos);
-					newCell2.gameObject.SetActive(true);
+					tierCell.mainText.text = newTower.subClass.towerName + " reached <color=blue>Tier Level " + newTower.tierLevel + "</color>!";
+					tierCell.rectTransform.anchoredPosition = new Vector2(0, useYPos);
+					tierCell.gameObject.SetActive(true);
 					tableContent.sizeDelta = new Vector2(tableContent.sizeDelta.x, tableContent.sizeDelta.y + (80));
 					detailsPanel.sizeDelta = new Vector2(detailsPanel.sizeDelta.x, detailsPanel.sizeDelta.y + (80));
 					useYPos -= 80f;
@@ -1014,17 +1008,17 @@ public class NewTowersPanel : MonoBehaviour
 			//DO COLLECTION
 			if(doCollection)
 			{
-				UnlockedCellCollection newCell2 = null;
+				UnlockedCellCollection collCell = null;
 				for(int i = 0; i < listCollCells.Count; ++i)
 				{
 					if(!listCollCells[i].gameObject.activeSelf)
 					{
-						newCell2 = listCollCells[i];
+						collCell = listCollCells[i];
 						break;
 					}
 
 				}
-				if(newCell2 != null)
+				if(collCell != null)
 				{
 					string rarityType = "";
 					string dmg = "";
@@ -1062,10 +1056,10 @@ public class NewTowersPanel : MonoBehaviour
 						dmg = "+75 Dmg";
 					}
 
-					newCell2.mainText.text = "Completed a <color=blue>" + rarityType + " collection</color>!";
-					newCell2.dmgText.text = dmg;
-					newCell2.rectTransform.anchoredPosition = new Vector2(0, useYPos);
-					newCell2.gameObject.SetActive(true);
+					collCell.mainText.text = "Completed a <color=blue>" + rarityType + " collection</color>!";
+					collCell.dmgText.text = dmg;
+					collCell.rectTransform.anchoredPosition = new Vector2(0, useYPos);
+					collCell.gameObject.SetActive(true);
 					tableContent.sizeDelta = new Vector2(tableContent.sizeDelta.x, tableContent.sizeDelta.y + (80));
 					detailsPanel.sizeDelta = new Vector2(detailsPanel.sizeDelta.x, detailsPanel.sizeDelta.y + (80));
 					useYPos -= 80f;
