@@ -94,11 +94,11 @@ public class Tower : MonoBehaviour {
   /// </summary>
   Enemy getTargetEnemy () {
     Enemy foundEnemy = null;
-    float foundEnemyRange = Mathf.Infinity;
-    double foundEnemyDmg = 0;
+    float foundEnemyDistance = Mathf.Infinity;
+    double foundEnemyHighestHp = 0;
     // This is a sentinel above any real HP, so the first enemy in range always wins the "weak"
     // comparison.
-    double foundEnemyHp = Mathf.Infinity;
+    double foundEnemyLowestHp = Mathf.Infinity;
 
     // Wall
     if (attPriority == 3) {
@@ -128,22 +128,22 @@ public class Tower : MonoBehaviour {
         if (diff.magnitude <= getRange (false)) {
           // Close
           if (attPriority == 0) {
-            if (diff.magnitude < foundEnemyRange) {
-              foundEnemyRange = diff.magnitude;
+            if (diff.magnitude < foundEnemyDistance) {
+              foundEnemyDistance = diff.magnitude;
               foundEnemy = thisEnemy;
             }
             // Strong
           } else if (attPriority == 1) {
-            // foundEnemyDmg starts at 0, so an in-range enemy with HP at or below 0 is never
+            // foundEnemyHighestHp starts at 0, so an in-range enemy with HP at or below 0 is never
             // chosen under "strong".
-            if (thisEnemy.currHp > foundEnemyDmg) {
-              foundEnemyDmg = thisEnemy.currHp;
+            if (thisEnemy.currHp > foundEnemyHighestHp) {
+              foundEnemyHighestHp = thisEnemy.currHp;
               foundEnemy = thisEnemy;
             }
             // Weak
           } else if (attPriority == 2) {
-            if (thisEnemy.currHp < foundEnemyHp) {
-              foundEnemyHp = thisEnemy.currHp;
+            if (thisEnemy.currHp < foundEnemyLowestHp) {
+              foundEnemyLowestHp = thisEnemy.currHp;
               foundEnemy = thisEnemy;
             }
           }
@@ -169,20 +169,20 @@ public class Tower : MonoBehaviour {
     }
 
     // Adjust animation speed
-    float currAnimTimer = animator.GetCurrentAnimatorStateInfo (0).length;
+    float attackAnimLength = animator.GetCurrentAnimatorStateInfo (0).length;
     float thisAttSpeed = getAttSpeed (false) / GameManager.Instance.settings2xSpeed;
     // The clip is only sped up, never slowed. A 1.2s clip with a 0.6s attack interval plays at
     // speed 2 and is treated as 0.6s long.
-    if (currAnimTimer > (thisAttSpeed)) {
-      float currAnimSpeed = currAnimTimer / thisAttSpeed;
+    if (attackAnimLength > (thisAttSpeed)) {
+      float currAnimSpeed = attackAnimLength / thisAttSpeed;
       animator.SetFloat ("AnimSpeed", currAnimSpeed);
-      currAnimTimer = (currAnimTimer * (thisAttSpeed / currAnimTimer));
+      attackAnimLength = (attackAnimLength * (thisAttSpeed / attackAnimLength));
     }
 
     // Fire off projectile
     savedEnemy = targetEnemy;
     // For example, a 0.6s clip lands the hit about 0.2s after the swing starts.
-    float attTime = currAnimTimer * 0.33f;
+    float attTime = attackAnimLength * 0.33f;
     Invoke ("dealDmg", attTime);
   }
 
@@ -371,18 +371,18 @@ public class Tower : MonoBehaviour {
     thisDps *= (1 + (GameManager.Instance.auraLvl1 * 0.1f));
 
     // Apply Artifact - Increased Hero Damage (All)
-    float artifactLvl1Bonus = 1;
+    float artifactDmgBonus = 1;
     // Artifact and card bonuses inside each group are summed and then applied as one multiplier,
     // so they stack additively with each other but multiply with other groups.
-    artifactLvl1Bonus += (GameManager.Instance.artLvl1 * 0.02f);
+    artifactDmgBonus += (GameManager.Instance.artLvl1 * 0.02f);
     if (subClass.towerType == 1) {
-      artifactLvl1Bonus += (GameManager.Instance.artLvl2 * 0.06f);
+      artifactDmgBonus += (GameManager.Instance.artLvl2 * 0.06f);
     } else if (subClass.towerType == 2) {
-      artifactLvl1Bonus += (GameManager.Instance.artLvl3 * 0.06f);
+      artifactDmgBonus += (GameManager.Instance.artLvl3 * 0.06f);
     } else if (subClass.towerType == 3) {
-      artifactLvl1Bonus += (GameManager.Instance.artLvl4 * 0.06f);
+      artifactDmgBonus += (GameManager.Instance.artLvl4 * 0.06f);
     }
-    thisDps *= artifactLvl1Bonus;
+    thisDps *= artifactDmgBonus;
 
     // Apply Card Power - Damage All
     float cardPowerDmgBonus = 1;
@@ -485,8 +485,7 @@ public class Tower : MonoBehaviour {
   /// hit.
   /// </summary>
   public double getDmg (bool bypassSkills) {
-    double thisDmg = getDps (bypassSkills, false, false) * getAttSpeed (bypassSkills);
-    return thisDmg;
+    return getDps (bypassSkills, false, false) * getAttSpeed (bypassSkills);
   }
 
   /// <summary>
@@ -513,8 +512,7 @@ public class Tower : MonoBehaviour {
 
     // Apply Exotic Melee Skill Tree 4
     if (TowerManager.Instance.exoticMelee.onPlaceNum > 0) {
-      float critDamageBoost = 1 + (GameManager.Instance.exotic1Tree4 * 0.05f);
-      thisCritDmg *= critDamageBoost;
+      thisCritDmg *= (1 + (GameManager.Instance.exotic1Tree4 * 0.05f));
     }
 
     // Player Level
@@ -532,12 +530,10 @@ public class Tower : MonoBehaviour {
     int thisCritChance = subClass.baseCritChance;
 
     // Apply Increased Crit Chance
-    int resCritChanceBonus = GameManager.Instance.resLvlCritChance;
-    thisCritChance += resCritChanceBonus;
+    thisCritChance += GameManager.Instance.resLvlCritChance;
 
     // Apply Artifact - Increased Crit Chance
-    int artifactCritChanceBonus = GameManager.Instance.artLvl6;
-    thisCritChance += artifactCritChanceBonus;
+    thisCritChance += GameManager.Instance.artLvl6;
 
     // Apply Skills
     if (!bypassSkills) {
@@ -746,8 +742,8 @@ public class Tower : MonoBehaviour {
 
     // Exit from distance
     if (targetEnemy != null) {
-      Vector3 dif2 = targetEnemy.transform.position - transform.position;
-      if (dif2.magnitude > getRange (false)) {
+      Vector3 diff = targetEnemy.transform.position - transform.position;
+      if (diff.magnitude > getRange (false)) {
         targetEnemy = null;
         return;
       }

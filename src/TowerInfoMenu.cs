@@ -185,12 +185,12 @@ public class TowerInfoMenu : MonoBehaviour
             tierLevelText.text = "Tier " + thisTower.tierLevel;
             // Each tier above the first adds 25% damage: tier 1 gives 0%, tier 3 gives 50%. The
             // clamp keeps tier 0 or below from showing a negative bonus.
-            int round = 25 * (thisTower.tierLevel - 1);
-            if (round < 0)
+            int tierBonusPercent = 25 * (thisTower.tierLevel - 1);
+            if (tierBonusPercent < 0)
             {
-                round = 0;
+                tierBonusPercent = 0;
             }
-            tierBonusText.text = "+" + round.ToString("n0") + "% Damage";
+            tierBonusText.text = "+" + tierBonusPercent.ToString("n0") + "% Damage";
             // Progress is measured from the start of the current tier, so with last 100, current
             // 130 and next 200 the text reads "30 / 100 exp" and the slider sits at 0.3.
             tierNextAmt.text = (thisTower.currTierAmt - thisTower.lastTierAmt) + " / " + (thisTower.nextTierAmt - thisTower.lastTierAmt) + " exp";
