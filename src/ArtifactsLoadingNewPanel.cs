@@ -20,52 +20,52 @@ public class ArtifactsLoadingNewPanel : MonoBehaviour
     {
         // Indices here are 0-based, so 0 is artLvl1. At least one artifact must be locked;
         // otherwise the list is empty and indexing it throws.
-        List<int> pickInts = new List<int>();
+        List<int> lockedArts = new List<int>();
 
         if (GameManager.Instance.artLvl1 == 0)
         {
-            pickInts.Add(0);
+            lockedArts.Add(0);
         }
         if (GameManager.Instance.artLvl2 == 0)
         {
-            pickInts.Add(1);
+            lockedArts.Add(1);
         }
         if (GameManager.Instance.artLvl3 == 0)
         {
-            pickInts.Add(2);
+            lockedArts.Add(2);
         }
         if (GameManager.Instance.artLvl4 == 0)
         {
-            pickInts.Add(3);
+            lockedArts.Add(3);
         }
         if (GameManager.Instance.artLvl5 == 0)
         {
-            pickInts.Add(4);
+            lockedArts.Add(4);
         }
         if (GameManager.Instance.artLvl6 == 0)
         {
-            pickInts.Add(5);
+            lockedArts.Add(5);
         }
         if (GameManager.Instance.artLvl7 == 0)
         {
-            pickInts.Add(6);
+            lockedArts.Add(6);
         }
         if (GameManager.Instance.artLvl8 == 0)
         {
-            pickInts.Add(7);
+            lockedArts.Add(7);
         }
         if (GameManager.Instance.artLvl9 == 0)
         {
-            pickInts.Add(8);
+            lockedArts.Add(8);
         }
         if (GameManager.Instance.artLvl10 == 0)
         {
-            pickInts.Add(9);
+            lockedArts.Add(9);
         }
 
         // The integer Random.Range excludes the upper bound, so each locked artifact has an equal
         // chance.
-        pickedArt = pickInts[Random.Range(0, pickInts.Count)];
+        pickedArt = lockedArts[Random.Range(0, lockedArts.Count)];
         if (pickedArt == 0)
         {
             GameManager.Instance.artLvl1 += 1;
@@ -111,7 +111,7 @@ public class ArtifactsLoadingNewPanel : MonoBehaviour
 
         // The count is taken before this unlock. With 6 or fewer locked, artNextLvl rises by 30;
         // with more, it rises by 20.
-        if (pickInts.Count <= 6)
+        if (lockedArts.Count <= 6)
         {
             GameManager.Instance.artNextLvl += 30;
         }

@@ -40,8 +40,8 @@ public class DefeatPanel : MonoBehaviour
 
         // Continue sends the player back half the waves, rounded down: wave 25 gives 12, so the
         // player continues at wave 13.
-        int continueMinWave = GameManager.Instance.onWaveNum / 2;
-        int continueWaveNum = GameManager.Instance.onWaveNum - continueMinWave;
+        int wavesBack = GameManager.Instance.onWaveNum / 2;
+        int continueWaveNum = GameManager.Instance.onWaveNum - wavesBack;
         defeatContinueWaveText.text = "Wave " + continueWaveNum;
 
         if (GameManager.Instance.artNextLvl <= 250) { defeatNextArtifactText.text = "Unlock next Artifact at <color=yellow>wave " + GameManager.Instance.artNextLvl + "</color>"; }
@@ -49,9 +49,9 @@ public class DefeatPanel : MonoBehaviour
 
         if (Application.platform == RuntimePlatform.WebGLPlayer)
         {
-            // Costs 4 gems per full ten waves of continueMinWave, with a minimum of 4. 12 gives 4,
+            // Costs 4 gems per full ten waves of wavesBack, with a minimum of 4. 12 gives 4,
             // and 35 gives 3 * 4 = 12.
-            int continueCost = (continueMinWave / 10 * 4);
+            int continueCost = (wavesBack / 10 * 4);
             if (continueCost < 4) { continueCost = 4; }
             defeatContinueMobileText.SetActive(false);
             defeatContinueKongText.SetActive(true);
@@ -76,7 +76,7 @@ public class DefeatPanel : MonoBehaviour
         restartTime = 45;
         restartTimeText.text = "<color=white>Auto-Restart</color> in <color=yellow>" + restartTime.ToString() + " seconds</color>";
         // Remaining fraction of 45s, for example 30 gives 0.667.
-        restartTimeSlider.value = (float)restartTime / 45f;
+        restartTimeSlider.value = restartTime / 45f;
         if (GameManager.Instance.settingsAutoRestart)
         {
             restartActivePanel.SetActive(true);
@@ -110,7 +110,7 @@ public class DefeatPanel : MonoBehaviour
             timer = 0;
             restartTime -= 1;
             restartTimeText.text = "<color=white>Auto-Restart</color> in <color=yellow>" + restartTime.ToString() + " seconds</color>";
-            restartTimeSlider.value = (float)restartTime / 45f;
+            restartTimeSlider.value = restartTime / 45f;
             if (restartTime <= 0)
             {
                 UIManager.Instance.buttonDefeatRestart(true);

@@ -63,16 +63,15 @@
                 // Is wave 25+.
                 if (GameManager.Instance.statHighestWave >= 25)
                 {                
-                    // This is the remaining cooldown, not the time elapsed. epicBossNextTime is a
-                    // date string parsed with current culture settings.
-                    int secondsElapsed = (int)(Convert.ToDateTime(GameManager.Instance.epicBossNextTime).Subtract(GameManager.Instance.currTime).TotalSeconds);
+                    // epicBossNextTime is a date string parsed with current culture settings.
+                    int secondsRemaining = (int)(Convert.ToDateTime(GameManager.Instance.epicBossNextTime).Subtract(GameManager.Instance.currTime).TotalSeconds);
                     
                     // You have to wait.
-                    if (secondsElapsed > 0) 
+                    if (secondsRemaining > 0) 
                     {
                         summonButton.enabled = false;
                         summonButtonText.color = UIManager.colorGreyDark;
-                        TimeSpan t = TimeSpan.FromSeconds( secondsElapsed );
+                        TimeSpan t = TimeSpan.FromSeconds( secondsRemaining );
                         // Only hours and minutes are shown, so under a minute left reads "0h 0m".
                         // Hours never exceed 23 because days are dropped.
                         summonButtonText.text = "Wait... " + string.Format("{0:D1}h {1:D1}m", t.Hours, t.Minutes);

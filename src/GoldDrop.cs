@@ -328,7 +328,7 @@ public class GoldDrop : MonoBehaviour
             // goldLust TowerUpgrade 2.4
             goldVal = goldVal * goldLustMark;
 
-            // artifact5
+            // artifact8
             int artPercent = GameManager.Instance.artLvl8 * 2;
             // Random.Range(0, 100) with ints returns 0 to 99, so the chance is exactly artPercent
             // percent.

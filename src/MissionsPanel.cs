@@ -94,26 +94,26 @@ public class MissionsPanel : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Every button shows the same bonus m added to its tier base. For example card levels
-	/// 1,0,2,0,1 give m = 1 + 0 + 6 + 0 + 5 = 12, so the buttons read 15, 17 and 20.
+	/// Every button shows the same bonusGems added to its tier base. For example card levels
+	/// 1,0,2,0,1 give bonusGems = 1 + 0 + 6 + 0 + 5 = 12, so the buttons read 15, 17 and 20.
 	/// </summary>
 	private void updatePanel() {
-		int m = 0;
-		m += GameManager.Instance.cardMissionGems1;
-		m += (GameManager.Instance.cardMissionGems2 * 2);
-		m += (GameManager.Instance.cardMissionGems3 * 3);
-		m += (GameManager.Instance.cardMissionGems4 * 4);
-		m += (GameManager.Instance.cardMissionGems5 * 5);
+		int bonusGems = 0;
+		bonusGems += GameManager.Instance.cardMissionGems1;
+		bonusGems += (GameManager.Instance.cardMissionGems2 * 2);
+		bonusGems += (GameManager.Instance.cardMissionGems3 * 3);
+		bonusGems += (GameManager.Instance.cardMissionGems4 * 4);
+		bonusGems += (GameManager.Instance.cardMissionGems5 * 5);
 		
-		buttonText1.text = (3 + m).ToString();
-		buttonText2.text = (3 + m).ToString();
-		buttonText3.text = (3 + m).ToString();
-		buttonText4.text = (5 + m).ToString();
-		buttonText5.text = (5 + m).ToString();
-		buttonText6.text = (5 + m).ToString();
-		buttonText7.text = (8 + m).ToString();
-		buttonText8.text = (8 + m).ToString();
-		buttonText9.text = (8 + m).ToString();
+		buttonText1.text = (3 + bonusGems).ToString();
+		buttonText2.text = (3 + bonusGems).ToString();
+		buttonText3.text = (3 + bonusGems).ToString();
+		buttonText4.text = (5 + bonusGems).ToString();
+		buttonText5.text = (5 + bonusGems).ToString();
+		buttonText6.text = (5 + bonusGems).ToString();
+		buttonText7.text = (8 + bonusGems).ToString();
+		buttonText8.text = (8 + bonusGems).ToString();
+		buttonText9.text = (8 + bonusGems).ToString();
 
 		// #1
 		icon1.sprite = easySprites[GameManager.Instance.m1Num - 1];
@@ -336,13 +336,13 @@ public class MissionsPanel : MonoBehaviour {
 	/// </summary>
 	public void claimEasy(int _num) {
 		// award gems
-		int m = 0;
-		m += GameManager.Instance.cardMissionGems1;
-		m += (GameManager.Instance.cardMissionGems2 * 2);
-		m += (GameManager.Instance.cardMissionGems3 * 3);
-		m += (GameManager.Instance.cardMissionGems4 * 4);
-		m += (GameManager.Instance.cardMissionGems5 * 5);
-		int awardGems = 3 + m;
+		int bonusGems = 0;
+		bonusGems += GameManager.Instance.cardMissionGems1;
+		bonusGems += (GameManager.Instance.cardMissionGems2 * 2);
+		bonusGems += (GameManager.Instance.cardMissionGems3 * 3);
+		bonusGems += (GameManager.Instance.cardMissionGems4 * 4);
+		bonusGems += (GameManager.Instance.cardMissionGems5 * 5);
+		int awardGems = 3 + bonusGems;
 		GameManager.Instance.resGems += awardGems;
 		UIManager.Instance.updateResourcePanel();
 		SoundManager.Instance.playReward();
@@ -400,13 +400,13 @@ public class MissionsPanel : MonoBehaviour {
 
 	public void claimMedium(int _num) {
 		// award gems
-		int m = 0;
-		m += GameManager.Instance.cardMissionGems1;
-		m += (GameManager.Instance.cardMissionGems2 * 2);
-		m += (GameManager.Instance.cardMissionGems3 * 3);
-		m += (GameManager.Instance.cardMissionGems4 * 4);
-		m += (GameManager.Instance.cardMissionGems5 * 5);
-		int awardGems = 5 + m;
+		int bonusGems = 0;
+		bonusGems += GameManager.Instance.cardMissionGems1;
+		bonusGems += (GameManager.Instance.cardMissionGems2 * 2);
+		bonusGems += (GameManager.Instance.cardMissionGems3 * 3);
+		bonusGems += (GameManager.Instance.cardMissionGems4 * 4);
+		bonusGems += (GameManager.Instance.cardMissionGems5 * 5);
+		int awardGems = 5 + bonusGems;
 		GameManager.Instance.resGems += awardGems;
 		UIManager.Instance.updateResourcePanel();
 		SoundManager.Instance.playReward();
@@ -460,13 +460,13 @@ public class MissionsPanel : MonoBehaviour {
 
 	public void claimHard(int _num) {
 		// award gems
-		int m = 0;
-		m += GameManager.Instance.cardMissionGems1;
-		m += (GameManager.Instance.cardMissionGems2 * 2);
-		m += (GameManager.Instance.cardMissionGems3 * 3);
-		m += (GameManager.Instance.cardMissionGems4 * 4);
-		m += (GameManager.Instance.cardMissionGems5 * 5);
-		int awardGems = 8 + m;
+		int bonusGems = 0;
+		bonusGems += GameManager.Instance.cardMissionGems1;
+		bonusGems += (GameManager.Instance.cardMissionGems2 * 2);
+		bonusGems += (GameManager.Instance.cardMissionGems3 * 3);
+		bonusGems += (GameManager.Instance.cardMissionGems4 * 4);
+		bonusGems += (GameManager.Instance.cardMissionGems5 * 5);
+		int awardGems = 8 + bonusGems;
 		GameManager.Instance.resGems += awardGems;
 		UIManager.Instance.updateResourcePanel();
 		SoundManager.Instance.playReward();
