@@ -30,11 +30,11 @@ public class DmgTextPrefab : MonoBehaviour {
         if (playAnim == true)
         {
             // The integer maximum is exclusive, giving 0 to 3.
-            int num = Random.Range(0, 4);
-            if (num == 0) { animator.Play("Dmg Text Anim1"); }
-            else if (num == 1) { animator.Play("Dmg Text Anim2"); }
-            else if (num == 2) { animator.Play("Dmg Text Anim3"); }
-            else if (num == 3) { animator.Play("Dmg Text Anim4"); }
+            int animIndex = Random.Range(0, 4);
+            if (animIndex == 0) { animator.Play("Dmg Text Anim1"); }
+            else if (animIndex == 1) { animator.Play("Dmg Text Anim2"); }
+            else if (animIndex == 2) { animator.Play("Dmg Text Anim3"); }
+            else if (animIndex == 3) { animator.Play("Dmg Text Anim4"); }
             playAnim = false;
         }
         spawnCounter += Time.deltaTime;

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 8-12: waves, tower attacks and projectiles, kills and rewards, build, upgrade menu.</summary>
+/// <summary>Waves, tower attacks and projectiles, kills and rewards, build, upgrade menu.</summary>
 public class CombatTests
 {
     [Fact]

@@ -4,8 +4,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 17-19, 22-28 and 30: offline gold, video ads, daily play, missions, achievements,
-/// artifacts, auras, epic boss, bounty, challenge map and orc horde.</summary>
+/// <summary>Offline gold, video ads, daily play, missions, achievements, artifacts, auras, epic
+/// boss, bounty, challenge map and orc horde.</summary>
 public class FeatureJobsTests
 {
     static GameManager gm { get { return GameManager.Instance; } }
@@ -25,7 +25,6 @@ public class FeatureJobsTests
         return gm.artLvl1 + gm.artLvl2 + gm.artLvl3 + gm.artLvl4 + gm.artLvl5 + gm.artLvl6 + gm.artLvl7 + gm.artLvl8 + gm.artLvl9 + gm.artLvl10;
     }
 
-    // Job 17
     [Fact]
     public void OfflineGoldIsPaidForTheTimeAway()
     {
@@ -63,7 +62,6 @@ public class FeatureJobsTests
         Assert.Equal(gold + 20 * 300, gm.resGold);
     }
 
-    // Job 18
     [Fact]
     public void VideoAdPaysEachRewardKind()
     {
@@ -103,7 +101,6 @@ public class FeatureJobsTests
         Assert.False(ui.gameIsPaused);
     }
 
-    // Job 19
     [Fact]
     public void DailyPlayShowsOnTheUnlockDayAndPaysTheStreak()
     {
@@ -160,7 +157,6 @@ public class FeatureJobsTests
         return ui.missionsPanel.GetComponent<MissionsPanel>();
     }
 
-    // Job 22
     [Fact]
     public void ClaimingMissionsPaysGemsAndGivesANewMission()
     {
@@ -217,7 +213,6 @@ public class FeatureJobsTests
         Assert.Equal(90, gm.statMissionsCompleted);
     }
 
-    // Job 23
     [Fact]
     public void ClaimingAnAchievementPaysItsRewardAndRaisesItsLevel()
     {
@@ -236,7 +231,6 @@ public class FeatureJobsTests
         Assert.Equal("10", cell.claimText.text);
     }
 
-    // Job 24
     [Fact]
     public void ArtifactButtonUnlocksANewArtifact()
     {
@@ -317,7 +311,6 @@ public class FeatureJobsTests
         Assert.True(panel.cover9.activeSelf);
     }
 
-    // Job 25
     [Fact]
     public void AuraUpgradeSpendsOrbs()
     {
@@ -358,7 +351,6 @@ public class FeatureJobsTests
         Assert.False(panel.button11.enabled);   // one purchase of 25000
     }
 
-    // Job 26
     [Fact]
     public void EpicBossIsSummonedAndKeepsTheDamageItTookForTheNextSummon()
     {
@@ -392,7 +384,6 @@ public class FeatureJobsTests
         Assert.Equal(hp, EnemyManager.Instance.listCurrEnemies.Single(e => e.isEpicBoss).currHp);
     }
 
-    // Job 27
     [Fact]
     public void BountyPanelShowsTheBossAndItsSpawnsAndSpawnsIt()
     {
@@ -462,7 +453,6 @@ public class FeatureJobsTests
         Assert.True(ui.bountyReadyToPlaySpawnsRem.activeSelf);
     }
 
-    // Job 28
     [Fact]
     public void ChallengeMapEndsOnALeakWithOrbsAndReturnsToTheMapWithTheHeroes()
     {
@@ -521,7 +511,6 @@ public class FeatureJobsTests
         Assert.False(ui.challengeMapPlayButton.enabled);   // one play a day
     }
 
-    // Job 30
     [Fact]
     public void OrcHordeComesFor30SecondsThenCoolsDown()
     {

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 13-16 and 32-35: hero shop, skills, defeat, main menu, tutorial, legal and rating, music and sound, tracking.</summary>
+/// <summary>Hero shop, skills, defeat, main menu, tutorial, legal and rating, music and sound, tracking.</summary>
 public class PlayJobsTests
 {
     static TowerUnlockMenu shop { get { return UIManager.Instance.heroUnlockPanel.GetComponent<TowerUnlockMenu>(); } }

@@ -3,7 +3,8 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Tournament cards, bounty keys and the skill tree, Boss Rush, and the mended slips.</summary>
+/// <summary>Tournament cards, bounty keys and the skill tree, Boss Rush, the fifth exotic
+/// passive, the heroes counted after the challenge map and the horde orcs that leak.</summary>
 public class RewardsAndMendsTests
 {
     [Fact]

@@ -5,7 +5,7 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 20, 21 and 31: the tournament, the leaderboards panel and the Kongregate purchases.</summary>
+/// <summary>The tournament, the leaderboards panel and the Kongregate purchases.</summary>
 public class ShopJobsTests
 {
     // ---------------------------------------------------------------- helpers
@@ -141,7 +141,7 @@ public class ShopJobsTests
         return panel;
     }
 
-    // ---------------------------------------------------------------- tournament (job 20)
+    // ---------------------------------------------------------------- tournament
 
     [Fact]
     public void TournamentRankingsShowTheBracketBoardWithThePlayerHighlighted()
@@ -411,7 +411,7 @@ public class ShopJobsTests
         Assert.Equal(new[] { 7, 2, 0, 0, 0 }, new[] { last.commonNum, last.uncommonNum, last.rareNum, last.ultraNum, last.legendaryNum });
     }
 
-    // ---------------------------------------------------------------- leaderboards panel (job 21)
+    // ---------------------------------------------------------------- leaderboards panel
 
     [Fact]
     public void LeaderboardsPanelShowsSixBoardsWithThePlayerHighlighted()
@@ -510,7 +510,7 @@ public class ShopJobsTests
         Assert.Equal("Player", panel.listCells[0].nameText.text);
     }
 
-    // ---------------------------------------------------------------- Kongregate purchases (job 31)
+    // ---------------------------------------------------------------- Kongregate purchases
 
     [Fact]
     public void UnpaidPurchaseShowsTheFailedPanelAndGrantsNothing()

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1-7: sign-in, intro, game scene load, save and load, server time, leaderboards, gift.</summary>
+/// <summary>Sign-in, intro, game scene load, save and load, server time, leaderboards, gift.</summary>
 public class StartupTests
 {
     [Fact]
